@@ -1,0 +1,76 @@
+// La escena que esperan los scripts: los objetos con nombre, etiquetas, componentes y las referencias que
+// en Unity se asignan en el Inspector. Todo activo; lo que el código oculta por escala, oculto por escala.
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static partial class Escena
+    {
+        public static void Construir()
+        {
+            Motor.Reiniciar();
+            Motor.cargando = true;
+            Comunes();
+            Botones();
+            Motor.DespertarEscena();
+        }
+
+        public static GameObject Objeto(string nombre, Transform padre = null, string tag = null, params Type[] componentes)
+        {
+            GameObject g = new GameObject(nombre, componentes);
+            if (padre != null) g.transform.SetParent(padre, false);
+            if (tag != null) g.tag = tag;
+            return g;
+        }
+
+        // Un botón de la interfaz: Image y Button, con su texto ("Text") y, si se pide, un icono ("icono").
+        public static Button Boton(string nombre, string texto, Transform padre, string tag = null, UnityAction alPulsar = null, bool icono = false)
+        {
+            GameObject g = Objeto(nombre, padre, tag, typeof(RectTransform), typeof(Image), typeof(Button));
+            Objeto("Text", g.transform, null, typeof(RectTransform), typeof(Text)).GetComponent<Text>().text = texto;
+            if (icono) Objeto("icono", g.transform, null, typeof(SpriteRenderer));
+            Button b = g.GetComponent<Button>();
+            if (alPulsar != null) b.onClick.AddListener(alPulsar);
+            return b;
+        }
+
+        public static Transform canvas;
+        public static GameObject accionador;
+
+        static void Comunes()
+        {
+            GameObject camara = Objeto("Main Camera", null, "MainCamera", typeof(Camera));
+            camara.transform.position = new Vector3(0f, 1f, -10f);
+            Objeto("EventSystem", null, null, typeof(EventSystem));
+            Objeto("Idioma", null, null, typeof(SetLanguage));
+            Objeto("Fondo", null, "Fondo", typeof(MeshRenderer), typeof(FillScreenPlane));
+            canvas = Objeto("Canvas", null, null, typeof(RectTransform)).transform;
+            CameraController cam = Objeto("CamaraDispositivo", null, null, typeof(CameraController)).GetComponent<CameraController>();
+            Boton("btn_camara", "CAMARA", canvas, null, cam.startCamara);
+            accionador = Objeto("Accionador", null, null, typeof(ButonColor));
+            foreach (string texto in new[] { "Guardar", "Borrar", "Volver", "Alto", "Cargando..." })
+                Objeto("lbl_" + texto.ToLower().TrimEnd('.'), canvas, null, typeof(RectTransform), typeof(Text), typeof(TranslateText)).GetComponent<Text>().text = texto;
+        }
+
+        // Los grupos de botones que ButonColor pinta, cada uno cableado como en el Inspector.
+        static void Botones()
+        {
+            ButonColor bc = accionador.GetComponent<ButonColor>();
+            foreach (string t in new[] { "MOVER 3D", "ROTAR", "ESCALAR" }) Boton("btn_" + t.ToLower().Replace(' ', '_'), t, canvas, "Controles", () => bc.CambiarColor(t), true);
+            foreach (string t in new[] { "MEDIR", "VISTA" }) Boton("btn_" + t.ToLower(), t, canvas, "Controles2", () => bc.CambiarColor(t), true);
+            foreach (string t in new[] { "Sencilla", "Doble" }) Boton("btn_sub_" + t.ToLower(), t, canvas, "tipo_subproducto", () => bc.ColorSubproducto(t));
+            foreach (string n in new[] { "bt_Rojo_G1", "bt_Blanco_G1", "bt_Rojo_G2" }) Boton(n, n.Split('_')[1], canvas, "bt_colorgrupo", bc.ColorSubGrupo);
+            foreach (string t in new[] { "Cota", "Texto" }) Boton("btn_" + t.ToLower(), t, canvas, "controles3", () => bc.ColorControles(t), true);
+            foreach (string t in new[] { "Liso", "Prismatico" }) Boton("btn_flex_" + t.ToLower(), t, canvas, "tipo_flexiglass", () => bc.ColorFlexiglass(t));
+            foreach (string t in new[] { "Negro", "Gris" }) Boton("btn_clr_" + t.ToLower(), t, canvas, "btn_clr", () => bc.ColorBoton(t));
+            foreach (string t in new[] { "+", "-" }) Boton("btn_zoom" + (t == "+" ? "_mas" : "_menos"), t, canvas, "ControlesZoom", () => bc.ColorZoom(t), true);
+            foreach (string t in new[] { "capa1", "capa2", "capa3" }) Boton("btn_" + t, t, canvas, "capa", () => bc.ColorCapa(t));
+            Boton("capaGrilla", "capaGrilla", canvas);
+            Boton("btn_seleccion", "SELECCION", canvas).gameObject.AddComponent<ButonSelectionController>();
+        }
+    }
+}
