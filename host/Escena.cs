@@ -51,7 +51,7 @@ namespace Host
             canvas = Objeto("Canvas", null, null, typeof(RectTransform)).transform;
             CameraController cam = Objeto("CamaraDispositivo", null, null, typeof(CameraController)).GetComponent<CameraController>();
             Boton("btn_camara", "CAMARA", canvas, null, cam.startCamara);
-            accionador = Objeto("Accionador", null, null, typeof(ButonColor));
+            accionador = Objeto("Accionador", null, null, typeof(UserRotateTouch), typeof(ButonColor));
             foreach (string texto in new[] { "Guardar", "Borrar", "Volver", "Alto", "Cargando..." })
                 Objeto("lbl_" + texto.ToLower().TrimEnd('.'), canvas, null, typeof(RectTransform), typeof(Text), typeof(TranslateText)).GetComponent<Text>().text = texto;
         }
