@@ -16,8 +16,22 @@ namespace Host
             Motor.cargando = true;
             Comunes();
             Botones();
+            Solar();
+            Trazados();
+            Catalogo();
+            Hibrida();
+            Cubiertas();
+            Realidad();
             Motor.DespertarEscena();
         }
+
+        // Cada parte de la aplicación monta sus objetos en su propio archivo (Escena.<Parte>.cs).
+        static partial void Solar();
+        static partial void Trazados();
+        static partial void Catalogo();
+        static partial void Hibrida();
+        static partial void Cubiertas();
+        static partial void Realidad();
 
         public static GameObject Objeto(string nombre, Transform padre = null, string tag = null, params Type[] componentes)
         {

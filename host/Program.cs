@@ -36,7 +36,7 @@ namespace Host
         }
     }
 
-    public static class Consola
+    public static partial class Consola
     {
         public static void Imprimir(string texto, string pila, LogType tipo)
         {
@@ -96,9 +96,23 @@ namespace Host
                     Console.WriteLine(a[1] + " " + a[2] + " = " + Texto(Miembro(c.GetType(), cm[1], c)));
                     break;
                 default:
-                    throw new ArgumentException("orden desconocida: " + a[0]);
+                    bool hecho = false;
+                    OrdenesSolar(a, ref hecho);
+                    OrdenesTrazados(a, ref hecho);
+                    OrdenesCatalogo(a, ref hecho);
+                    OrdenesHibrida(a, ref hecho);
+                    OrdenesRealidad(a, ref hecho);
+                    if (!hecho) throw new ArgumentException("orden desconocida: " + a[0]);
+                    break;
             }
         }
+
+        // Las órdenes que solo necesita una parte están en su propio archivo (Consola.<Parte>.cs).
+        static partial void OrdenesSolar(List<string> a, ref bool hecho);
+        static partial void OrdenesTrazados(List<string> a, ref bool hecho);
+        static partial void OrdenesCatalogo(List<string> a, ref bool hecho);
+        static partial void OrdenesHibrida(List<string> a, ref bool hecho);
+        static partial void OrdenesRealidad(List<string> a, ref bool hecho);
 
         public static GameObject Objeto(string nombre)
         {

@@ -13,7 +13,7 @@ namespace UnityEngine
 {
     public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
 
-    public static class Debug
+    public static partial class Debug
     {
         static void Escribir(object message, LogType tipo)
         {
@@ -30,7 +30,7 @@ namespace UnityEngine
         }
     }
 
-    public static class Time
+    public static partial class Time
     {
         static readonly Stopwatch reloj = Stopwatch.StartNew();
         public static float deltaTime { get { return 1f / 60f; } }
@@ -39,13 +39,13 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get { return (float)reloj.Elapsed.TotalSeconds; } }
     }
 
-    public static class Screen
+    public static partial class Screen
     {
         public static int width { get { return 1920; } }
         public static int height { get { return 1080; } }
     }
 
-    public static class Input
+    public static partial class Input
     {
         static readonly HashSet<string> teclas = new HashSet<string>();
         static bool pulsado, bajado, soltado;
@@ -75,7 +75,7 @@ namespace UnityEngine
         Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Hindi, Unknown
     }
 
-    public static class Application
+    public static partial class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
@@ -107,7 +107,7 @@ namespace UnityEngine
         }
     }
 
-    public static class PlayerPrefs
+    public static partial class PlayerPrefs
     {
         static string Archivo { get { return Path.Combine(Application.persistentDataPath, "playerprefs.json"); } }
         static Dictionary<string, string> Leer()
@@ -125,7 +125,7 @@ namespace UnityEngine
         public static bool HasKey(string key) { return Leer().ContainsKey(key); }
     }
 
-    public static class JsonUtility
+    public static partial class JsonUtility
     {
         // Como el serializador de Unity: solo campos públicos o [SerializeField], sin propiedades.
         class Campos : DefaultContractResolver
@@ -154,9 +154,9 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class PropertyAttribute : Attribute { }
-    public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-    public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
-    public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
+    public sealed partial class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
+    public sealed partial class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
+    public sealed partial class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponentAttribute : Attribute { public Type m_Type0; public RequireComponentAttribute(Type requiredComponent) { m_Type0 = requiredComponent; } }
+    public sealed partial class RequireComponentAttribute : Attribute { public Type m_Type0; public RequireComponentAttribute(Type requiredComponent) { m_Type0 = requiredComponent; } }
 }

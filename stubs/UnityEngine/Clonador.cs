@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    internal static class Clonador
+    internal static partial class Clonador
     {
         internal static Object Instanciar(Object original, Transform parent, bool worldPositionStays)
         {

@@ -4,7 +4,7 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-    public struct Color : IEquatable<Color>, IFormattable
+    public partial struct Color : IEquatable<Color>, IFormattable
     {
         public float r, g, b, a;
 
@@ -50,7 +50,7 @@ namespace UnityEngine
         }
     }
 
-    public struct Color32
+    public partial struct Color32
     {
         public byte r, g, b, a;
 

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): boxes, rectangles, rays and poses.
 namespace UnityEngine
 {
-    public struct Bounds
+    public partial struct Bounds
     {
         private Vector3 m_Center, m_Extents;
 
@@ -25,7 +25,7 @@ namespace UnityEngine
         }
     }
 
-    public struct Rect
+    public partial struct Rect
     {
         public float x { get; set; }
         public float y { get; set; }
@@ -45,7 +45,7 @@ namespace UnityEngine
         public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
     }
 
-    public struct Ray
+    public partial struct Ray
     {
         private Vector3 m_Direction;
 
@@ -57,7 +57,7 @@ namespace UnityEngine
         public Vector3 GetPoint(float distance) => origin + m_Direction * distance;
     }
 
-    public struct Pose
+    public partial struct Pose
     {
         public Vector3 position;
         public Quaternion rotation;

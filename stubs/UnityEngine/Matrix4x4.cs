@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    public struct Matrix4x4
+    public partial struct Matrix4x4
     {
         public float m00, m01, m02, m03;
         public float m10, m11, m12, m13;

@@ -11,7 +11,7 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    internal static class Motor
+    internal static partial class Motor
     {
         static readonly List<GameObject> objetos = new List<GameObject>();
         static readonly List<Coroutine> corrutinas = new List<Coroutine>();

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class Object
+    public partial class Object
     {
         string nombre = "";
         internal bool destruido;
@@ -55,7 +55,7 @@ namespace UnityEngine
 
     public enum FindObjectsSortMode { None = 0, InstanceID = 1 }
 
-    public sealed class GameObject : Object
+    public sealed partial class GameObject : Object
     {
         internal readonly List<Component> componentes = new List<Component>();
         internal bool activo = true;
@@ -158,7 +158,7 @@ namespace UnityEngine
         public static GameObject[] FindGameObjectsWithTag(string tag) { return Motor.ObjetosActivos().Where(g => g.tag == tag).ToArray(); }
     }
 
-    public class Component : Object
+    public partial class Component : Object
     {
         internal GameObject go;
         public GameObject gameObject { get { return go; } }
@@ -175,7 +175,7 @@ namespace UnityEngine
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
     }
 
-    public class Behaviour : Component
+    public partial class Behaviour : Component
     {
         bool habilitado = true;
         public bool enabled
@@ -191,15 +191,15 @@ namespace UnityEngine
         public bool isActiveAndEnabled { get { return habilitado && go != null && go.activeInHierarchy; } }
     }
 
-    public class MonoBehaviour : Behaviour
+    public partial class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Motor.IniciarCorrutina(this, routine); }
         public void StopAllCoroutines() { Motor.DetenerCorrutinas(this); }
     }
 
-    public class YieldInstruction { }
+    public partial class YieldInstruction { }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed partial class Coroutine : YieldInstruction
     {
         internal readonly Stack<IEnumerator> pila = new Stack<IEnumerator>();
         internal MonoBehaviour duenio;
@@ -208,7 +208,7 @@ namespace UnityEngine
         internal int frame;
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract partial class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
         public object Current { get { return null; } }

@@ -8,21 +8,21 @@ using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
-    public class TextAsset : Object
+    public partial class TextAsset : Object
     {
         public TextAsset(string text) { this.text = text; }
         public string text { get; }
         public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
     }
 
-    public static class Resources
+    public static partial class Resources
     {
         public static Object Load(string path) { return Load<Object>(path); }
         public static T Load<T>(string path) where T : Object { return Recursos.Cargar(path, typeof(T)) as T; }
         public static Object Load(string path, Type systemTypeInstance) { return Recursos.Cargar(path, systemTypeInstance); }
     }
 
-    internal static class Recursos
+    internal static partial class Recursos
     {
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
         internal static string Carpeta { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }

@@ -4,12 +4,12 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class Shader : Object
+    public partial class Shader : Object
     {
         public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
-    public class Material : Object
+    public partial class Material : Object
     {
         public Material(Shader shader) { this.shader = shader ?? Shader.Find("Standard"); }
         public Material(Material source) { name = source.name; shader = source.shader; color = source.color; mainTexture = source.mainTexture; renderQueue = source.renderQueue; }
@@ -19,19 +19,19 @@ namespace UnityEngine
         public int renderQueue { get; set; } = 2000;
     }
 
-    public class Texture : Object
+    public partial class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
     }
 
-    public sealed class Texture2D : Texture
+    public sealed partial class Texture2D : Texture
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
 
     // Cámara del dispositivo: no hay ninguna, solo se guarda si reproduce o está en pausa.
-    public sealed class WebCamTexture : Texture
+    public sealed partial class WebCamTexture : Texture
     {
         public WebCamTexture() { width = 16; height = 16; }
         public bool isPlaying { get; private set; }
@@ -40,14 +40,14 @@ namespace UnityEngine
         public void Stop() { isPlaying = false; }
     }
 
-    public sealed class Sprite : Object
+    public sealed partial class Sprite : Object
     {
         public Texture2D texture { get; internal set; }
         public Rect rect { get; internal set; }
         public Vector2 pivot { get; internal set; }
     }
 
-    public class Renderer : Component
+    public partial class Renderer : Component
     {
         Material[] compartidos = new Material[0];
         bool propios;
@@ -79,15 +79,15 @@ namespace UnityEngine
         public Matrix4x4 localToWorldMatrix { get { return transform.localToWorldMatrix; } }
     }
 
-    public class MeshRenderer : Renderer { }
+    public partial class MeshRenderer : Renderer { }
 
-    public sealed class SpriteRenderer : Renderer
+    public sealed partial class SpriteRenderer : Renderer
     {
         public Color color { get; set; } = Color.white;
         public Sprite sprite { get; set; }
     }
 
-    public sealed class Camera : Behaviour
+    public sealed partial class Camera : Behaviour
     {
         public static Camera main
         {

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public enum Space { World = 0, Self = 1 }
 
-    public class Transform : Component, IEnumerable
+    public partial class Transform : Component, IEnumerable
     {
         internal Transform padre;
         internal readonly List<Transform> hijos = new List<Transform>();
@@ -141,7 +141,7 @@ namespace UnityEngine
         public IEnumerator GetEnumerator() { return new List<Transform>(hijos).GetEnumerator(); }
     }
 
-    public sealed class RectTransform : Transform
+    public sealed partial class RectTransform : Transform
     {
         public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);

@@ -11,7 +11,7 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     [Serializable]
-    public abstract class UnityEventBase
+    public abstract partial class UnityEventBase
     {
         internal List<Delegate> oyentes = new List<Delegate>();
         public void RemoveAllListeners() { oyentes.Clear(); }
@@ -24,7 +24,7 @@ namespace UnityEngine.Events
     }
 
     [Serializable]
-    public class UnityEvent : UnityEventBase
+    public partial class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { Agregar(call); }
         public void RemoveListener(UnityAction call) { Quitar(call); }
@@ -32,7 +32,7 @@ namespace UnityEngine.Events
     }
 
     [Serializable]
-    public abstract class UnityEvent<T0> : UnityEventBase
+    public abstract partial class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Agregar(call); }
         public void RemoveListener(UnityAction<T0> call) { Quitar(call); }
@@ -40,7 +40,7 @@ namespace UnityEngine.Events
     }
 
     [Serializable]
-    public abstract class UnityEvent<T0, T1> : UnityEventBase
+    public abstract partial class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1> call) { Agregar(call); }
         public void RemoveListener(UnityAction<T0, T1> call) { Quitar(call); }
@@ -48,7 +48,7 @@ namespace UnityEngine.Events
     }
 
     [Serializable]
-    public abstract class UnityEvent<T0, T1, T2> : UnityEventBase
+    public abstract partial class UnityEvent<T0, T1, T2> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1, T2> call) { Agregar(call); }
         public void RemoveListener(UnityAction<T0, T1, T2> call) { Quitar(call); }
@@ -58,9 +58,9 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-    public class UIBehaviour : MonoBehaviour { }
+    public partial class UIBehaviour : MonoBehaviour { }
 
-    public class EventSystem : UIBehaviour
+    public partial class EventSystem : UIBehaviour
     {
         public static EventSystem current { get; set; }
         public GameObject currentSelectedGameObject { get; private set; }
@@ -74,34 +74,34 @@ namespace UnityEngine.UI
 {
     using UnityEngine.EventSystems;
 
-    public class Graphic : UIBehaviour
+    public partial class Graphic : UIBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
         public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
-    public class MaskableGraphic : Graphic { }
+    public partial class MaskableGraphic : Graphic { }
 
-    public class Image : MaskableGraphic
+    public partial class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite { get; set; }
         public Type type { get; set; }
     }
 
-    public class Text : MaskableGraphic
+    public partial class Text : MaskableGraphic
     {
         public string text { get; set; } = "";
     }
 
-    public class Selectable : UIBehaviour
+    public partial class Selectable : UIBehaviour
     {
         public bool interactable { get; set; } = true;
         public Graphic targetGraphic { get; set; }
     }
 
-    public class Button : Selectable
+    public partial class Button : Selectable
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();

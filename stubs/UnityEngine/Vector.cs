@@ -4,7 +4,7 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-    public struct Vector2 : IEquatable<Vector2>, IFormattable
+    public partial struct Vector2 : IEquatable<Vector2>, IFormattable
     {
         public float x, y;
 
@@ -40,7 +40,7 @@ namespace UnityEngine
         }
     }
 
-    public struct Vector3 : IEquatable<Vector3>, IFormattable
+    public partial struct Vector3 : IEquatable<Vector3>, IFormattable
     {
         public float x, y, z;
 
@@ -117,7 +117,7 @@ namespace UnityEngine
         }
     }
 
-    public struct Vector4 : IEquatable<Vector4>, IFormattable
+    public partial struct Vector4 : IEquatable<Vector4>, IFormattable
     {
         public float x, y, z, w;
 
