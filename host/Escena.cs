@@ -82,7 +82,7 @@ namespace Host
             foreach (string t in new[] { "Liso", "Prismatico" }) Boton("btn_flex_" + t.ToLower(), t, canvas, "tipo_flexiglass", () => bc.ColorFlexiglass(t));
             foreach (string t in new[] { "Negro", "Gris" }) Boton("btn_clr_" + t.ToLower(), t, canvas, "btn_clr", () => bc.ColorBoton(t));
             foreach (string t in new[] { "+", "-" }) Boton("btn_zoom" + (t == "+" ? "_mas" : "_menos"), t, canvas, "ControlesZoom", () => bc.ColorZoom(t), true);
-            foreach (string t in new[] { "capa1", "capa2", "capa3" }) Boton("btn_" + t, t, canvas, "capa", () => bc.ColorCapa(t));
+            foreach (string t in new[] { "1", "2", "3" }) Boton("btn_capa" + t, t, canvas, "capa", () => bc.ColorCapa(t));
             Boton("capaGrilla", "capaGrilla", canvas);
             Boton("btn_seleccion", "SELECCION", canvas).gameObject.AddComponent<ButonSelectionController>();
         }
