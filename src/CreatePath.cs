@@ -84,6 +84,7 @@ public class CreatePath : MonoBehaviour
         if (Input.GetMouseButtonDown(0))
         {
             currentNode = CurrentNode();
+            previusPos = currentNode.transform.position;
             mousexStart = Input.mousePosition.x;
             mouseyStart = Input.mousePosition.y;
         }
@@ -169,6 +170,7 @@ public class CreatePath : MonoBehaviour
         {
             MoveNode();
             BuildShape();
+            cursorPosition = currentNode.transform.position;
             // The manager is told only on release, not on every dragged frame.
             Singleton<CreatePathManager>.Instance.MoveNode(this);
             dtt.CreateMeshAndUVs();

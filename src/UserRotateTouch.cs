@@ -38,12 +38,14 @@ public class UserRotateTouch : MonoBehaviour
     }
 
     /// <summary>
-    /// Hace activa la capa; CreatePath y UndoUIController la leen de PlayerPrefs "capa".
+    /// Hace activa la capa; CreatePath y UndoUIController la leen de PlayerPrefs "capa". Su trazado pasa a
+    /// editarse: el gestor muestra sus nodos y toma su modo (suelo o máscara).
     /// </summary>
     public void cambiarCapa(string nombreCapa)
     {
         capaActiva = nombreCapa;
         PlayerPrefs.SetString("capa", nombreCapa);
+        Singleton<CreatePathManager>.Instance.IsPathSelected = true;
     }
 
     /// <summary>

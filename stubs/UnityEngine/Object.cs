@@ -110,7 +110,7 @@ namespace UnityEngine
             }
             foreach (RequireComponentAttribute r in tipo.GetCustomAttributes(typeof(RequireComponentAttribute), true))
                 if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
-            return Agregar((Component)Activator.CreateInstance(tipo), true);
+            return Agregar((Component)Activator.CreateInstance(tipo, true), true);
         }
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
