@@ -148,7 +148,13 @@ namespace UnityEngine
         {
             ContractResolver = new Campos(), ObjectCreationHandling = ObjectCreationHandling.Replace, Error = (s, e) => { e.ErrorContext.Handled = true; }
         };
-        public static T FromJson<T>(string json) { return JsonConvert.DeserializeObject<T>(json, ajustes); }
+        // Como Unity: un texto que no es JSON lanza ArgumentException; un valor de otro tipo deja el campo sin llenar.
+        public static T FromJson<T>(string json)
+        {
+            try { Newtonsoft.Json.Linq.JToken.Parse(json); }
+            catch (JsonReaderException e) { throw new ArgumentException("JSON parse error: " + e.Message); }
+            return JsonConvert.DeserializeObject<T>(json, ajustes);
+        }
         public static string ToJson(object obj) { return JsonConvert.SerializeObject(obj, ajustes); }
     }
 
