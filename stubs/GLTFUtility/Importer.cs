@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using SharpGLTF.Schema2;
 using UnityEngine;
+using GAnimation = SharpGLTF.Schema2.Animation;
 using GMaterial = SharpGLTF.Schema2.Material;
 using GMesh = SharpGLTF.Schema2.Mesh;
 using Material = UnityEngine.Material;
@@ -49,30 +50,60 @@ namespace Siccity.GLTFUtility
             else modelo = ModelRoot.Load(filepath);
 
             Dictionary<GMaterial, Material> materiales = new Dictionary<GMaterial, Material>();
-            List<GameObject> raices = (modelo.DefaultScene ?? modelo.LogicalScenes.First()).VisualChildren.Select(n => Nodo(n, null, materiales)).ToList();
+            Dictionary<Node, Transform> nodos = new Dictionary<Node, Transform>();
+            List<GameObject> raices = (modelo.DefaultScene ?? modelo.LogicalScenes.First()).VisualChildren.Select(n => Nodo(n, null, materiales, nodos)).ToList();
             GameObject raiz = raices.Count == 1 ? raices[0] : new GameObject("Root");
             if (raices.Count != 1) foreach (GameObject r in raices) r.transform.SetParent(raiz.transform, false);
 
-            animations = modelo.LogicalAnimations.Select(a => new AnimationClip
-            {
-                name = string.IsNullOrEmpty(a.Name) ? "animation" + a.LogicalIndex : a.Name,
-                legacy = importSettings.animationSettings.useLegacyClips,
-                length = a.Duration
-            }).ToArray();
+            animations = modelo.LogicalAnimations.Select(a => Clip(a, raiz.transform, nodos, importSettings.animationSettings.useLegacyClips)).ToArray();
             return raiz;
         }
 
+        // Una curva por componente de cada canal, por la ruta del nodo bajo la raíz y con los ejes convertidos como
+        // los nodos. Las claves escalonadas o cúbicas se toman como lineales (de las cúbicas, solo el valor).
+        static AnimationClip Clip(GAnimation a, Transform raiz, Dictionary<Node, Transform> nodos, bool legacy)
+        {
+            AnimationClip clip = new AnimationClip { name = string.IsNullOrEmpty(a.Name) ? "animation" + a.LogicalIndex : a.Name, legacy = legacy };
+            foreach (AnimationChannel c in a.Channels)
+            {
+                if (c.TargetNode == null || !nodos.TryGetValue(c.TargetNode, out Transform t)) continue;
+                string ruta = "";
+                for (; t != raiz; t = t.parent) ruta = ruta == "" ? t.name : t.name + "/" + ruta;
+                if (c.TargetNodePath == PropertyPath.translation)
+                    Curvas(clip, ruta, "localPosition", Claves(c.GetTranslationSampler()).Select(k => (k.Item1, new[] { -k.Item2.X, k.Item2.Y, k.Item2.Z })));
+                else if (c.TargetNodePath == PropertyPath.rotation)
+                    Curvas(clip, ruta, "localRotation", Claves(c.GetRotationSampler()).Select(k => (k.Item1, new[] { k.Item2.X, -k.Item2.Y, -k.Item2.Z, k.Item2.W })));
+                else if (c.TargetNodePath == PropertyPath.scale)
+                    Curvas(clip, ruta, "localScale", Claves(c.GetScaleSampler()).Select(k => (k.Item1, new[] { k.Item2.X, k.Item2.Y, k.Item2.Z })));
+            }
+            return clip;
+        }
+
+        static IEnumerable<(float, T)> Claves<T>(IAnimationSampler<T> s)
+        {
+            if (s.InterpolationMode == AnimationInterpolationMode.CUBICSPLINE) return s.GetCubicKeys().Select(k => (k.Item1, k.Item2.Item2));
+            return s.GetLinearKeys();
+        }
+
+        static void Curvas(AnimationClip clip, string ruta, string propiedad, IEnumerable<(float t, float[] v)> claves)
+        {
+            List<(float t, float[] v)> lista = claves.ToList();
+            for (int i = 0; i < lista[0].v.Length; i++)
+                clip.SetCurve(ruta, typeof(Transform), propiedad + "." + "xyzw"[i], new AnimationCurve(lista.Select(k => (k.t, k.v[i]))));
+        }
+
         // glTF es dextrógiro y Unity levógiro: se niega la x de las posiciones y, con ella, y y z de los giros.
-        static GameObject Nodo(Node n, Transform padre, Dictionary<GMaterial, Material> materiales)
+        static GameObject Nodo(Node n, Transform padre, Dictionary<GMaterial, Material> materiales, Dictionary<Node, Transform> nodos)
         {
             GameObject g = new GameObject(string.IsNullOrEmpty(n.Name) ? "node" + n.LogicalIndex : n.Name);
+            nodos[n] = g.transform;
             if (padre != null) g.transform.SetParent(padre, false);
             System.Numerics.Matrix4x4.Decompose(n.LocalMatrix, out System.Numerics.Vector3 s, out System.Numerics.Quaternion r, out System.Numerics.Vector3 t);
             g.transform.localPosition = new Vector3(-t.X, t.Y, t.Z);
             g.transform.localRotation = new UnityEngine.Quaternion(r.X, -r.Y, -r.Z, r.W);
             g.transform.localScale = new Vector3(s.X, s.Y, s.Z);
             if (n.Mesh != null) Malla(g, n.Mesh, materiales);
-            foreach (Node h in n.VisualChildren) Nodo(h, g.transform, materiales);
+            foreach (Node h in n.VisualChildren) Nodo(h, g.transform, materiales, nodos);
             return g;
         }
 

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): legacy animation (Animation, AnimationState, AnimationClip, WrapMode).
-// Clips here carry no curves, so sampling moves nothing; states keep and advance their time as Unity's do.
+// States advance their time as Unity's do and apply their clip's curves (Curvas.cs) to the object each frame.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,6 +27,15 @@ namespace UnityEngine
         public float length { get { return clip.length; } }
         public float normalizedTime { get { return length == 0f ? 0f : time / length; } set { time = value * length; } }
         public WrapMode wrapMode { get; set; }
+
+        // Tiempo dentro del clip según el modo de repetición.
+        internal float TiempoDelClip()
+        {
+            if (length <= 0f) return 0f;
+            if (wrapMode == WrapMode.Loop) return Mathf.Repeat(time, length);
+            if (wrapMode == WrapMode.PingPong) return Mathf.PingPong(time, length);
+            return Mathf.Clamp(time, 0f, length);
+        }
     }
 
     public sealed partial class Animation : Behaviour, IEnumerable
@@ -52,6 +61,18 @@ namespace UnityEngine
         {
             AnimationState estado = clip == null ? null : estados.FirstOrDefault(e => e.clip == clip);
             if (estado == null) { Debug.LogWarning("Default clip could not be found in attached animations list."); return false; }
+            return Reproducir(estado);
+        }
+
+        public bool Play(string animation)
+        {
+            AnimationState estado = this[animation];
+            if (estado == null) { Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!"); return false; }
+            return Reproducir(estado);
+        }
+
+        bool Reproducir(AnimationState estado)
+        {
             foreach (AnimationState e in estados) if (e != estado) Parar(e);
             estado.enabled = true;
             estado.weight = 1f;
@@ -62,8 +83,11 @@ namespace UnityEngine
         public void Stop() { foreach (AnimationState e in estados) Parar(e); }
         static void Parar(AnimationState e) { e.enabled = false; e.time = 0f; }
 
-        // Los clips no llevan curvas: aplicar la pose de los estados no cambia nada.
-        public void Sample() { }
+        // Aplica a la vez la pose de cada estado activo con peso.
+        public void Sample()
+        {
+            foreach (AnimationState e in estados) if (e.enabled && e.weight > 0f) e.clip.SampleAnimation(gameObject, e.TiempoDelClip());
+        }
 
         void Start() { if (playAutomatically && clip != null) Play(); }
 
@@ -74,9 +98,10 @@ namespace UnityEngine
             {
                 e.time += Time.deltaTime * e.speed;
                 bool fuera = e.time > e.length || e.time < 0f;
-                if (!fuera) continue;
-                if (e.wrapMode == WrapMode.ClampForever) e.time = Mathf.Clamp(e.time, 0f, e.length);
-                else if (e.wrapMode != WrapMode.Loop && e.wrapMode != WrapMode.PingPong) Parar(e);
+                if (fuera && e.wrapMode == WrapMode.ClampForever) e.time = Mathf.Clamp(e.time, 0f, e.length);
+                // Al terminar queda en la pose del extremo alcanzado.
+                if (e.weight > 0f) e.clip.SampleAnimation(gameObject, e.TiempoDelClip());
+                if (fuera && e.wrapMode != WrapMode.ClampForever && e.wrapMode != WrapMode.Loop && e.wrapMode != WrapMode.PingPong) Parar(e);
             }
         }
     }
