@@ -913,7 +913,7 @@ public class PergolaHibridaController : MonoBehaviour
         Transform vigaT = root.Find("viga_trasera");
         if (vigaT != null &&
             builder.BoundsLocalDeRoot(vigaT.gameObject, out Vector3 vMin, out Vector3 vMax,
-                                      incluirOcultos: true))
+                                      soloVisibles: true))
             vigaMaxY = vMin.y;     
 
         if (bandaMinY == null || vigaMaxY == null)
@@ -1368,7 +1368,7 @@ public class PergolaHibridaController : MonoBehaviour
             }
         }
         bool ok = GetComponent<PergolaHibridaBuilder>().BoundsLocalDeRoot(
-            pano.gameObject, out min, out max, incluirOcultos: true);
+            pano.gameObject, out min, out max, soloVisibles: true);
         for (int i = 0; i < quitados.Count; i++)
             quitados[i].localScale = escalas[i];
         return ok;
@@ -2039,7 +2039,7 @@ public class PergolaHibridaController : MonoBehaviour
 
         
         if (!builder.BoundsLocalDeRoot(vig.gameObject, out Vector3 vMin, out Vector3 vMax,
-                                       incluirOcultos: true)) return;
+                                       soloVisibles: true)) return;
 
         
         if (!MedirBandaXZ(capa, out Vector3 bMin, out Vector3 bMax)) return;
@@ -2244,7 +2244,7 @@ public class PergolaHibridaController : MonoBehaviour
         WirarBtn("btn_pos_bajo", "BAJO VIGA", () => CambiarPosicionPoste((int)PergolaHibridaBuilder.PosicionPoste.BajoViga));
         WirarBtn("btn_pos_atravez", "A TRAVÉS", () => CambiarPosicionPoste((int)PergolaHibridaBuilder.PosicionPoste.AtravezViga));
         WirarBtn("btn_pos_lateral", "LATERAL", () => CambiarPosicionPoste((int)PergolaHibridaBuilder.PosicionPoste.Lateral));
-        WirarBtn("btn_pos_lateral_inv", "LATERAL INV", () => CambiarPosicionPoste((int)PergolaHibridaBuilder.PosicionPoste.LateralInvertido));
+        WirarBtn("btn_pos_lateral_inv", "LATERAL INV", () => CambiarPosicionPoste((int)PergolaHibridaBuilder.PosicionPoste.LateralInv));
         WirarBtn("btn_portico_si", "SÍ", () => CambiarPortico(true));
         WirarBtn("btn_portico_no", "NO", () => CambiarPortico(false));
         WirarBtn("btn_sel_poste", null, () => SeleccionarPosteHibrida());

@@ -1,3 +1,6 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 /// <summary>
@@ -10,6 +13,21 @@ public class UserRotateTouch : MonoBehaviour
     public GameObject modeloObjeto; //modelo sobre el que actúan los controles
     public int controlRotacion = CONTROLS.NULACCION_3D;
     public float overrideHeight; //altura de trabajo en metros
+    public GameObject postePlus; //poste híbrido seleccionado (null: ninguno)
+    public int hibridaPanelAbierto = 1; //1 si se ve el panel hibrida_multiopcion, 0 si no
+    public string nombreEscena = ""; //escena de cubierta que consulta checkAguas
+    public string productoCerramiento = ""; //producto cuyas opciones de cerramiento se muestran
+    public readonly HashSet<string> capasGalaxy = new HashSet<string>(); //capas con una cubierta Galaxy
+    readonly HashSet<string> capasReservadas = new HashSet<string>(); //capas de cubiertas que aún se cargan
+
+    string productoActivo = "";
+    public string ProductoActivo { get { return productoActivo; } }
+    string colEstructuraActivo = "todo";
+    public string ColEstructuraActivo { get { return colEstructuraActivo; } }
+
+    // Las cubiertas se descargan de aquí: <producto con "_" por los espacios>.glb
+    public string urlCubiertas = "https://assets.example/cubiertas/";
+    static readonly Regex tagRegex = new Regex("\\(([^)]+)\\)");
 
     public void cambiarEstado(int estado)
     {
@@ -30,7 +48,7 @@ public class UserRotateTouch : MonoBehaviour
     public string siguienteCapaLibre()
     {
         int n = 1;
-        while (GameObject.Find("capa" + n) != null)
+        while (GameObject.Find("capa" + n) != null || capasReservadas.Contains("capa" + n))
         {
             n++;
         }
@@ -81,5 +99,148 @@ public class UserRotateTouch : MonoBehaviour
     {
         modeloObjeto = GameObject.Find(nombre);
         Debug.Log("Escribir texto: " + nombre);
+    }
+
+    public void SetProductoActivo(string producto)
+    {
+        productoActivo = producto ?? "";
+    }
+
+    // Lo que pintan los colores de estructura: "todo", "marco", "rejilla", "marcopanel"...
+    public void setColEstructura(string modo)
+    {
+        colEstructuraActivo = modo;
+    }
+
+    public void SetHibridaPanelAbierto(int abierto)
+    {
+        hibridaPanelAbierto = abierto;
+    }
+
+    /// <summary>
+    /// Muestra el menú con ese nombre, aunque esté desactivado: activo y a escala uno.
+    /// </summary>
+    public void activarMenu(string nombreMenu)
+    {
+        GameObject menu = GameObject.Find(nombreMenu);
+        if (menu == null)
+            foreach (GameObject g in Resources.FindObjectsOfTypeAll<GameObject>())
+                if (g.name == nombreMenu) { menu = g; break; }
+        if (menu == null)
+        {
+            Debug.LogWarning("UserRotateTouch: no hay menú " + nombreMenu);
+            return;
+        }
+        menu.SetActive(true);
+        menu.transform.localScale = Vector3.one;
+    }
+
+    /// <summary>
+    /// Pasa a una capa libre nueva (la que el llamador espera justo después) y carga en ella la escena de cubierta
+    /// del producto, fuera del marco y a la medida pedida (largo en X, altura en Y, proyección en Z, en metros).
+    /// Cargar la escena hace activo su producto. cargando_pnl se oculta al terminar.
+    /// </summary>
+    public void CargarCubiertaHibrida(string producto, float largo, float proyeccion, float altura)
+    {
+        string capa = "capa" + siguienteCapaLibre();
+        capasReservadas.Add(capa);
+        cambiarCapa(capa);
+        SetProductoActivo(producto);
+        StartCoroutine(CargarCubierta(producto, new Vector3(largo, altura, proyeccion)));
+    }
+
+    IEnumerator CargarCubierta(string producto, Vector3 medida)
+    {
+        string archivo = producto.Replace(' ', '_');
+        loader3DLive loader = GetComponent<loader3DLive>();
+        yield return StartCoroutine(loader.loadModelFromUrl(urlCubiertas + archivo + ".glb", archivo));
+        GameObject capa = GameObject.Find(capaActiva);
+        if (capa == null || capa.transform.childCount == 0) yield break;
+        Transform escena = capa.transform.GetChild(0);
+        // Las piezas llevan su etiqueta entre paréntesis en el nombre, como las del marco.
+        foreach (Transform t in escena.GetComponentsInChildren<Transform>(true))
+        {
+            Match m = tagRegex.Match(t.name);
+            if (m.Success) t.tag = m.Groups[1].Value;
+        }
+        // La caja de la escena en su propio espacio, para llevarla a la medida pedida.
+        Vector3 min = Vector3.one * 1e9f, max = -min;
+        Matrix4x4 aEscena = escena.worldToLocalMatrix;
+        foreach (MeshFilter mf in escena.GetComponentsInChildren<MeshFilter>(true))
+        {
+            if (mf.sharedMesh == null) continue;
+            Bounds b = mf.sharedMesh.bounds;
+            Matrix4x4 a = aEscena * mf.transform.localToWorldMatrix;
+            for (int i = 0; i < 8; i++)
+            {
+                Vector3 p = a.MultiplyPoint3x4(b.center + Vector3.Scale(b.extents, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1)));
+                min = Vector3.Min(min, p);
+                max = Vector3.Max(max, p);
+            }
+        }
+        Vector3 tam = max - min;
+        if (tam.x > 0f && tam.y > 0f && tam.z > 0f)
+            escena.localScale = Vector3.Scale(escena.localScale, new Vector3(medida.x / tam.x, medida.y / tam.y, medida.z / tam.z));
+    }
+
+    // La cubierta ya anidada deja libre el nombre de su capa.
+    public void LiberarCapaCubierta(string capa)
+    {
+        capasReservadas.Remove(capa);
+    }
+
+    public void RegistrarGalaxy(string capa)
+    {
+        capasGalaxy.Add(capa);
+    }
+
+    public void OlvidarGalaxy(string capa)
+    {
+        capasGalaxy.Remove(capa);
+    }
+
+    public void opcionesCerramiento(string producto)
+    {
+        productoCerramiento = producto;
+    }
+
+    public void SetNombreEscena(string nombre)
+    {
+        nombreEscena = nombre;
+    }
+
+    // Botón de cada variante de lona y la etiqueta de su paño en la escena.
+    static readonly string[] BOTONES_AGUAS = { "1aguas_btn", "2aguas_btn", "recto_btn", "recto2_btn" };
+    static readonly string[] VARIANTES_AGUAS = { "lona agua", "lona agua 2", "recto", "recto2aguas" };
+
+    /// <summary>
+    /// Muestra los botones de las variantes de lona que tiene la escena de nombreEscena y oculta los demás.
+    /// </summary>
+    public void checkAguas()
+    {
+        HashSet<string> variantes = new HashSet<string>();
+        GameObject escena = GameObject.Find(nombreEscena);
+        if (escena != null)
+            foreach (Transform t in escena.GetComponentsInChildren<Transform>(true))
+                variantes.Add(t.tag.Replace('_', ' ').Trim().ToLowerInvariant());
+        for (int i = 0; i < BOTONES_AGUAS.Length; i++)
+        {
+            GameObject boton = GameObject.Find(BOTONES_AGUAS[i]);
+            if (boton != null) boton.transform.localScale = variantes.Contains(VARIANTES_AGUAS[i]) ? Vector3.one : Vector3.zero;
+        }
+    }
+
+    /// <summary>
+    /// Los botones de abrir y cerrar el techo solo se ven si el modelo de la capa activa tiene animación.
+    /// </summary>
+    public void validarAnimacionInterna()
+    {
+        GameObject capa = GameObject.Find(capaActiva);
+        bool animado = capa != null && capa.GetComponentInChildren<Animation>(true) != null;
+        foreach (string nombre in new[] { "btnAbre", "btnCierra" })
+        {
+            GameObject boton = GameObject.Find(nombre);
+            if (boton != null) boton.transform.localScale = animado ? Vector3.one : Vector3.zero;
+        }
     }
 }

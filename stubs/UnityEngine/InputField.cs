@@ -29,7 +29,7 @@ namespace UnityEngine.UI
         // El usuario reemplaza el contenido del campo y termina la edición (la orden `type` del host).
         internal void Escribir(string entrada)
         {
-            text = entrada;
+            Teclear(entrada);
             onEndEdit.Invoke(texto);
         }
     }

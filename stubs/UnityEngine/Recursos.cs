@@ -35,6 +35,7 @@ namespace UnityEngine
             (".mat.json", typeof(Material), f => LeerMaterial(Path.GetFileName(f).Replace(".mat.json", ""), JObject.Parse(File.ReadAllText(f)))),
             (".txt", typeof(TextAsset), f => new TextAsset(File.ReadAllText(f))),
             (".json", typeof(TextAsset), f => new TextAsset(File.ReadAllText(f))),
+            (".png", typeof(Sprite), f => LeerSprite(f)),
         };
 
         internal static Object Cargar(string path, Type tipo)
