@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
+using Siccity.GLTFUtility;
 using UnityEngine;
 
 /// <summary>
@@ -157,6 +158,16 @@ public class UserRotateTouch : MonoBehaviour
         GameObject capa = GameObject.Find(capaActiva);
         if (capa == null || capa.transform.childCount == 0) yield break;
         Transform escena = capa.transform.GetChild(0);
+        // El cargador importa sin animaciones: los clips legacy se leen del mismo archivo y van a la escena.
+        ImportSettings ajustes = new ImportSettings();
+        ajustes.animationSettings.useLegacyClips = true;
+        AnimationClip[] clips;
+        DestroyImmediate(Importer.LoadFromFile(Application.persistentDataPath + "/" + archivo + "_" + archivo + ".glb", ajustes, out clips));
+        if (clips.Length > 0)
+        {
+            Animation anim = escena.gameObject.AddComponent<Animation>();
+            foreach (AnimationClip clip in clips) anim.AddClip(clip, clip.name);
+        }
         // Las piezas llevan su etiqueta entre paréntesis en el nombre, como las del marco.
         foreach (Transform t in escena.GetComponentsInChildren<Transform>(true))
         {
@@ -199,9 +210,16 @@ public class UserRotateTouch : MonoBehaviour
         capasGalaxy.Remove(capa);
     }
 
+    /// <summary>
+    /// En el panel cerramiento_dynamic se ven solo las opciones de la familia del producto (el hijo cuyo nombre lleva).
+    /// </summary>
     public void opcionesCerramiento(string producto)
     {
         productoCerramiento = producto;
+        GameObject panel = GameObject.Find("cerramiento_dynamic");
+        if (panel == null) return;
+        foreach (Transform opciones in panel.transform)
+            opciones.localScale = producto.Contains(opciones.name) ? Vector3.one : Vector3.zero;
     }
 
     public void SetNombreEscena(string nombre)

@@ -92,6 +92,8 @@ namespace UnityEngine
 
         internal static void Frame()
         {
+            // Lo hecho entre frames (un clic, una orden) cuenta como hecho al final del anterior, como sus corrutinas.
+            FinDeFrame();
             Time.frameCount++;
             Time.time += Time.deltaTime;
             foreach (Component c in ComponentesActivos()) if (!iniciados.Contains(c) && despiertos.Contains(c)) { iniciados.Add(c); Llamar(c, "Start"); }
