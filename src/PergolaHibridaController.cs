@@ -1450,8 +1450,8 @@ public class PergolaHibridaController : MonoBehaviour
     {
         GameObject btnAbre = GameObject.Find("btnAbre");
         GameObject btnCierra = GameObject.Find("btnCierra");
-        if (btnAbre != null)  btnAbre.transform.localScale  = Vector3.one;
-        if (btnCierra != null) btnCierra.transform.localScale = Vector3.one;
+        if (btnAbre != null)  btnAbre.transform.localScale  = mostrar ? Vector3.one : Vector3.zero;
+        if (btnCierra != null) btnCierra.transform.localScale = mostrar ? Vector3.one : Vector3.zero;
     }
 
     

@@ -121,6 +121,7 @@ public class CubiertasTests : Prueba, IDisposable
         Assert.Equal("pergostar design", design.GetChild(0).name);
         Assert.Equal(BajoViga() + 0.013f, Banda(design).min.y, 3); // la banda apoya en la viga con su margen
         Assert.Equal(Vector3.one, Escala("1aguas_btn_hib"));
+        Assert.Equal(Vector3.zero, Escala("btnAbre")); // abrir y cerrar solo con Galaxy o panel animado
 
         Pulsar("btn_cubierta_vidrio");
         Esperar(() => B.VidrioActivo);
