@@ -152,7 +152,6 @@ namespace UnityEngine
                 if (!sigue) { co.pila.Pop(); continue; }
                 object actual = e.Current;
                 if (actual is IEnumerator anidado && !(actual is CustomYieldInstruction)) { co.pila.Push(anidado); continue; }
-                if (actual is CustomYieldInstruction || actual is Coroutine) { if (Listo(actual)) continue; }
                 co.esperando = actual;
                 return;
             }
