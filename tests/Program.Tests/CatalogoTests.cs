@@ -1,16 +1,13 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 // El catálogo 3D en línea (loader3DLive) contra el sustituto del servidor, con un catálogo y un modelo de la prueba.
-public class CatalogoTests : Prueba, IDisposable
+public class CatalogoTests : Prueba
 {
     const string CATALOGO = @"{'navegacion': [
         {'id': 1, 'id_padre': 0, 'accion': 'menu_texto', 'nombre': 'Muebles', 'ref1': '1'},
@@ -26,7 +23,6 @@ public class CatalogoTests : Prueba, IDisposable
         {'id': '73', 'categoria': '7', 'nombre': 'Plano', 'link_assets': 'https://assets.example/m/plano.obj', 'link_imagen': 'https://assets.example/m/caja.png'}]}";
 
     readonly string web;
-    readonly HttpListener servidor;
 
     public CatalogoTests()
     {
@@ -36,19 +32,7 @@ public class CatalogoTests : Prueba, IDisposable
         File.WriteAllBytes(Path.Combine(web, "m", "caja.glb"), Glb());
         foreach (string png in new[] { "caja", "mini", "roble", "pino", "lacado" })
             File.WriteAllBytes(Path.Combine(web, "m", png + ".png"), new Texture2D(2, 2).EncodeToPNG());
-        TcpListener libre = new TcpListener(IPAddress.Loopback, 0);
-        libre.Start();
-        int puerto = ((IPEndPoint)libre.LocalEndpoint).Port;
-        libre.Stop();
-        Environment.SetEnvironmentVariable("PROGRAM_HOSTS", "models.example=127.0.0.1:" + puerto + ",assets.example=127.0.0.1:" + puerto);
-        servidor = Servidor.Iniciar(puerto, web);
-    }
-
-    public new void Dispose()
-    {
-        servidor.Close();
-        Environment.SetEnvironmentVariable("PROGRAM_HOSTS", null);
-        base.Dispose();
+        IniciarServidor(web);
     }
 
     // Una caja mínima: la raíz "caja" con dos partes, "tapa" y "aluminio", que comparten un triángulo.
@@ -74,15 +58,7 @@ public class CatalogoTests : Prueba, IDisposable
         return glb.ToArray();
     }
 
-    // Las respuestas llegan en otro frame: corre frames hasta que se cumpla (o falla a los ~5 s).
-    static void Esperar(Func<bool> hecho)
-    {
-        for (int i = 0; i < 500 && !hecho(); i++) { Frames(1); Thread.Sleep(10); }
-        Assert.True(hecho());
-    }
-    static bool Hay(string nombre) { return GameObject.Find(nombre) != null; }
     static loader3DLive Loader { get { return Obj("Accionador").GetComponent<loader3DLive>(); } }
-    static void Pulsar(string nombre) { Obj(nombre).GetComponent<Button>().onClick.Invoke(); }
     static Image Miniatura(string item) { return Obj(item).transform.GetChild(0).GetChild(1).GetComponent<Image>(); }
 
     void AbrirCategoria()
@@ -222,7 +198,8 @@ public class CatalogoTests : Prueba, IDisposable
         PlayerPrefs.SetString("menu_cat_7", "[roto");
         Loader.testLoad();
         Loader.accionMenuDinamico("menu_confoto", "", "7", "");
-        Esperar(() => Hay("catalogo_error"));
+        // Las dos peticiones fallan en el orden que quiera la red: se espera a ambas.
+        Esperar(() => Hay("catalogo_error") && Avisa("loader3DLive: navegacion cacheada invalida"));
         Assert.Contains(registro, l => l.StartsWith("Warning: loader3DLive: navegacion cacheada invalida"));
         Assert.Contains(registro, l => l.StartsWith("Warning: loader3DLive: cache invalida"));
         Assert.False(Hay("btn_1"));

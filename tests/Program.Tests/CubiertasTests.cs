@@ -2,60 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 // Las cubiertas de la pérgola híbrida desde la puesta en marcha, contra el sustituto del servidor y sus escenas de relleno.
-public class CubiertasTests : Prueba, IDisposable
+public class CubiertasTests : PruebaHibrida
 {
-    readonly HttpListener servidor;
-
-    public CubiertasTests()
+    public override void Dispose()
     {
-        TcpListener libre = new TcpListener(IPAddress.Loopback, 0);
-        libre.Start();
-        int puerto = ((IPEndPoint)libre.LocalEndpoint).Port;
-        libre.Stop();
-        Environment.SetEnvironmentVariable("PROGRAM_HOSTS", "models.example=127.0.0.1:" + puerto + ",assets.example=127.0.0.1:" + puerto);
-        servidor = Servidor.Iniciar(puerto, Path.Combine(AppContext.BaseDirectory, "../../../../../stubs/Servidor/contenido"));
-        Ctrl.AplicarDimensiones(Sld("largo_sld"), Sld("proyec_sld"), Sld("altura_sld"));
-        Ctrl.WirarBotones();
-    }
-
-    public new void Dispose()
-    {
-        servidor.Close();
-        Environment.SetEnvironmentVariable("PROGRAM_HOSTS", null);
         SyvitroGalaxyApertura.modoPorDefecto = SyvitroGalaxyApertura.ModoApertura.Lateral;
         base.Dispose();
-    }
-
-    static PergolaHibridaController Ctrl { get { return Obj("Accionador").GetComponent<PergolaHibridaController>(); } }
-    static PergolaHibridaBuilder B { get { return Obj("Accionador").GetComponent<PergolaHibridaBuilder>(); } }
-    static UserRotateTouch Urt { get { return Obj("Accionador").GetComponent<UserRotateTouch>(); } }
-    static Slider Sld(string n) { return Obj(n).GetComponent<Slider>(); }
-    static void Pulsar(string n) { Obj(n).GetComponent<Button>().onClick.Invoke(); }
-    static string Texto(string n) { return Obj(n).GetComponentInChildren<Text>(true).text; }
-    static Vector3 Escala(string n) { return Obj(n).transform.localScale; }
-    static bool Hay(string n) { return GameObject.Find(n) != null; }
-    bool Avisa(string texto) { return registro.Any(l => l.StartsWith("Warning") && l.Contains(texto)); }
-
-    static void Esperar(Func<bool> hecho)
-    {
-        for (int i = 0; i < 1000 && !hecho(); i++) { Frames(1); Thread.Sleep(5); }
-        Assert.True(hecho());
-    }
-
-    static void Construir(string largo = "4", string proyeccion = "3")
-    {
-        Obj("largo").GetComponent<InputField>().Escribir(largo);
-        Obj("proyeccion").GetComponent<InputField>().Escribir(proyeccion);
-        Pulsar("bt_gazebo");
-        Esperar(() => B.ModeloConstruido && Escala("cargando_pnl") == Vector3.zero);
     }
 
     static List<Transform> Cubiertas() { return B.Root.Cast<Transform>().Where(t => t.name.StartsWith("cubierta_escena_")).ToList(); }
@@ -157,7 +114,7 @@ public class CubiertasTests : Prueba, IDisposable
     [Fact]
     public void ConElPergoframeDivididoVaUnaEscenaPorSeccionGiradaSiEsTransversalYEnteraSiUnaEsEstrecha()
     {
-        Construir("4", "2");
+        Construir("gazebo", "4", "2");
         Cargar(() => Pulsar("btn_cubierta_syvitro"));
         Transform girada = Cargar(() => Pulsar("btn_pergoframe_sig"))[0]; // SENCILLA INV: siempre por secciones, transversal
         Assert.Equal(90f, girada.localEulerAngles.y, 3);
@@ -175,7 +132,7 @@ public class CubiertasTests : Prueba, IDisposable
     [Fact]
     public void LaEscenaGalaxySePideComoMuchoDe9MYSeEstiraALaSeccion()
     {
-        Construir("4", "10");
+        Construir("gazebo", "4", "10");
         B.SetPergoframeModo(PergolaHibridaBuilder.PergoframeModo.SencillaInvertida);
         Transform galaxy = Cargar(Ctrl.SeleccionarCubiertaGalaxy)[0];
         Assert.Contains(registro, l => l.Contains("largo 9.76 m fuera del catálogo") && l.Contains("se pide la escena a 9.00 m"));

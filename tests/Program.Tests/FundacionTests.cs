@@ -41,12 +41,6 @@ public class IdiomaEspanolTests : Prueba
 
 public class BotonesTests : Prueba
 {
-    static void Pulsar(string nombre)
-    {
-        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(Obj(nombre));
-        Obj(nombre).GetComponent<Button>().onClick.Invoke();
-    }
-
     [Fact]
     public void PulsarUnControlLoPintaDeRojoYLosDemasDeBlanco()
     {

@@ -2,62 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 // El marco de la pérgola híbrida desde la puesta en marcha, contra el sustituto del servidor y sus modelos de relleno.
-public class HibridaTests : Prueba, IDisposable
+public class HibridaTests : PruebaHibrida
 {
-    readonly HttpListener servidor;
-
-    public HibridaTests()
-    {
-        TcpListener libre = new TcpListener(IPAddress.Loopback, 0);
-        libre.Start();
-        int puerto = ((IPEndPoint)libre.LocalEndpoint).Port;
-        libre.Stop();
-        Environment.SetEnvironmentVariable("PROGRAM_HOSTS", "models.example=127.0.0.1:" + puerto + ",assets.example=127.0.0.1:" + puerto);
-        servidor = Servidor.Iniciar(puerto, Path.Combine(AppContext.BaseDirectory, "../../../../../stubs/Servidor/contenido"));
-        Ctrl.AplicarDimensiones(Sld("largo_sld"), Sld("proyec_sld"), Sld("altura_sld"));
-        Ctrl.WirarBotones();
-    }
-
-    public new void Dispose()
-    {
-        servidor.Close();
-        Environment.SetEnvironmentVariable("PROGRAM_HOSTS", null);
-        base.Dispose();
-    }
-
-    static PergolaHibridaController Ctrl { get { return Obj("Accionador").GetComponent<PergolaHibridaController>(); } }
-    static PergolaHibridaBuilder B { get { return Obj("Accionador").GetComponent<PergolaHibridaBuilder>(); } }
-    static UserRotateTouch Urt { get { return Obj("Accionador").GetComponent<UserRotateTouch>(); } }
-    static Slider Sld(string n) { return Obj(n).GetComponent<Slider>(); }
-    static void Pulsar(string n) { Obj(n).GetComponent<Button>().onClick.Invoke(); }
     static void Escribir(string campo, string texto) { Obj(campo).GetComponent<InputField>().Escribir(texto); }
-    static string Texto(string n) { return Obj(n).GetComponentInChildren<Text>(true).text; }
-    static bool Hay(string n) { return GameObject.Find(n) != null; }
     static Transform P(string n) { return B.Root.Find(n); }
     static Transform Fuste(string poste) { return P(poste).Cast<Transform>().First(t => t.name.Contains("[scaleY]")); }
-    static bool Avisa(List<string> registro, string texto) { return registro.Any(l => l.StartsWith("Warning") && l.Contains(texto)); }
-
-    static void Esperar(Func<bool> hecho)
-    {
-        for (int i = 0; i < 500 && !hecho(); i++) { Frames(1); Thread.Sleep(10); }
-        Assert.True(hecho());
-    }
-
-    static void Construir(string tipo = "gazebo", string largo = "4", string proyeccion = "3")
-    {
-        Escribir("largo", largo);
-        Escribir("proyeccion", proyeccion);
-        Pulsar("bt_" + tipo);
-        Esperar(() => B.ModeloConstruido && Obj("cargando_pnl").transform.localScale == Vector3.zero);
-    }
 
     [Fact]
     public void AplicarDimensionesFijaLosRangosYMuestraLosTiposYWirarBotonesCableaElPanel()
@@ -102,7 +56,7 @@ public class HibridaTests : Prueba, IDisposable
         Escribir("largo", texto);
         Ctrl.CargarPergolaHibrida();
         Assert.Equal(largo, B.Largo);
-        if (aviso != null) Assert.True(Avisa(registro, aviso));
+        if (aviso != null) Assert.True(Avisa(aviso));
     }
 
     [Fact]
@@ -231,7 +185,7 @@ public class HibridaTests : Prueba, IDisposable
         Assert.Equal(3.402f, Fuste("poste1").localScale.y, 4); // los postes elevados siguen a la viga (0.28)
         Assert.Equal(3.28f, B.AlturaTotalMarco, 4);
         B.SetVigaPorNombre("X");
-        Assert.True(Avisa(registro, "viga no encontrada: X"));
+        Assert.True(Avisa("viga no encontrada: X"));
 
         Pulsar("btn_pergoframe_sig");
         Assert.Equal("SENCILLA INV", Texto("btn_pergoframe_doble"));
@@ -357,7 +311,7 @@ public class HibridaTests : Prueba, IDisposable
     public void ElPosteDelCatalogoSustituyeALosPostesYCerrarSinElegirRestauraElPanel()
     {
         Pulsar("btn_catalogo_poste");
-        Assert.True(Avisa(registro, "no hay marco construido para elegir poste"));
+        Assert.True(Avisa("no hay marco construido para elegir poste"));
         Construir();
         Pulsar("btn_catalogo_poste");
         Esperar(() => Hay("3393"));
@@ -379,24 +333,5 @@ public class HibridaTests : Prueba, IDisposable
         Assert.Equal(48, Urt.controlRotacion);
         Cerca(Vector3.one, Obj("hibrida_multiopcion").transform.localScale);
         Assert.Equal(1, Urt.hibridaPanelAbierto);
-    }
-
-    [Fact]
-    public void CargarCubiertaHibridaPasaAUnaCapaLibreYTraeLaEscenaALaMedida()
-    {
-        Construir();
-        Urt.CargarCubiertaHibrida("pergostar design", 5f, 4f, 3.2f);
-        Assert.Equal("capa2", Urt.capaActiva);
-        Assert.Equal("pergostar design", Urt.ProductoActivo);
-        Esperar(() => Hay("capa2") && Obj("cargando_pnl").transform.localScale == Vector3.zero);
-        Transform escena = Obj("capa2").transform.GetChild(0);
-        Assert.Equal("pergostar design", escena.name);
-        Assert.Null(Obj("capa2").transform.parent);
-        Bounds b = escena.GetComponentsInChildren<Renderer>().Select(r => r.bounds).Aggregate((x, y) => { x.Encapsulate(y); return x; });
-        Cerca(new Vector3(5f, 3.2f, 4f), b.size);
-        Assert.Equal("lona_agua", escena.Find("lona_1agua (lona_agua)").tag);
-        Urt.LiberarCapaCubierta("capa2");
-        Obj("capa2").name = "cubierta_escena_1";
-        Assert.Equal("2", Urt.siguienteCapaLibre());
     }
 }

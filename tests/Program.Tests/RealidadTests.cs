@@ -10,7 +10,6 @@ using Xunit;
 public class RealidadTests : Prueba
 {
     static object Campo(object o, string nombre) { return o.GetType().GetField(nombre, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o); }
-    static void Pulsar(string nombre) { Obj(nombre).GetComponent<Button>().onClick.Invoke(); }
     static ArLocator Localizador { get { return Obj("AR Session Origin").GetComponent<ArLocator>(); } }
 
     [Fact]
