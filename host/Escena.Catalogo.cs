@@ -11,12 +11,6 @@ namespace Host
         {
             loader3DLive loader = accionador.AddComponent<loader3DLive>();
             loader.mainController = accionador.GetComponent<UserRotateTouch>();
-            Transform Panel(string nombre)
-            {
-                Transform t = Objeto(nombre, canvas, null, typeof(RectTransform)).transform;
-                t.localScale = Vector3.zero;
-                return t;
-            }
             void Miniatura(Transform padre)
             {
                 Image img = Objeto("miniatura", padre, null, typeof(RectTransform), typeof(Image)).GetComponent<Image>();
@@ -26,11 +20,11 @@ namespace Host
             }
 
             // El menú de texto: cada entrada es un botón con su texto en el hijo 0.
-            Transform menu = Panel("menu_cat_online");
+            Transform menu = Panel("menu_cat_online", canvas);
             loader.menuItem = Boton("menu_item", "", menu).gameObject;
 
             // Las fotos de una categoría: el nombre y la miniatura (hijo 1 del hijo 0), con su imagen de plantilla.
-            Transform fotos = Panel("menu_online_load");
+            Transform fotos = Panel("menu_online_load", canvas);
             loader.menu_online_load = fotos.gameObject;
             GameObject foto = Objeto("menu_foto_item", fotos, null, typeof(RectTransform), typeof(Image), typeof(Button));
             Transform marco = Objeto("marco", foto.transform, null, typeof(RectTransform)).transform;
@@ -39,21 +33,13 @@ namespace Host
             loader.menuPhotoItem = foto;
 
             // Los materiales: la miniatura (hijo 0 del hijo 0) y el nombre (hijo 1).
-            Transform materiales = Panel("menu_online_materials");
+            Transform materiales = Panel("menu_online_materials", canvas);
             GameObject material = Objeto("menu_material_item", materiales, null, typeof(RectTransform), typeof(Image), typeof(Button));
             Miniatura(Objeto("marco", material.transform, null, typeof(RectTransform)).transform);
             Objeto("nombre", material.transform, null, typeof(RectTransform), typeof(Text));
             loader.menuMaterialButton = material;
 
-            Panel("cargando_pnl");
-
-            // Los modelos se colocan en punto_partida; la escala viene de su cuarto antepasado.
-            if (GameObject.Find("punto_partida") == null)
-            {
-                Transform t = Objeto("escenario").transform;
-                foreach (string n in new[] { "suelo", "anclaje", "soporte" }) t = Objeto(n, t).transform;
-                Objeto("punto_partida", t);
-            }
+            Panel("cargando_pnl", canvas);
         }
     }
 }

@@ -11,13 +11,6 @@ namespace Host
     {
         static partial void Cubiertas()
         {
-            Transform Panel(string nombre, Transform padre)
-            {
-                Transform t = Objeto(nombre, padre, null, typeof(RectTransform), typeof(Image)).transform;
-                t.localScale = Vector3.zero;
-                return t;
-            }
-
             Transform lista = Panel("pnl_cubierta_modelos", canvas);
             foreach (string n in new[] { "syvitro", "galaxy", "pergostar", "design_arq", "panel_3", "panel_4", "panel_6", "vidrio",
                                          "animada", "animada_centro_6", "animada_centro_4", "animada_lateral", "animada_lateral_4",

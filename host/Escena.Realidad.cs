@@ -31,12 +31,6 @@ namespace Host
             Objeto("mensaje_text", mensaje.transform, null, typeof(RectTransform), typeof(Text));
             Boton("btn_menu", "MENU", canvas, "menu");
             Boton("btn_controles4", "CONTROLES", canvas, "controles4");
-            if (GameObject.Find("sistema_referencia") == null)
-            {
-                Transform referencia = Objeto("sistema_referencia").transform;
-                for (int i = 0; i < 2; i++) Objeto("referencia_" + i, referencia);
-            }
-
             // Perspectiva forzada: su panel IMGUI sobre la cámara principal y el objeto que coloca.
             Objeto("PerspectivaForzada", null, null, typeof(ForcedPerspectiveSystem)).GetComponent<ForcedPerspectiveSystem>().targetObject =
                 Objeto("objetivo_perspectiva", null, null, typeof(MeshRenderer));

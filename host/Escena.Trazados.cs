@@ -9,7 +9,6 @@ namespace Host
     {
         static partial void Trazados()
         {
-            if (GameObject.Find("sistema_referencia") == null) Objeto("sistema_referencia");
             UndoUIController ui = Objeto("UndoUI", null, null, typeof(UndoUIController)).GetComponent<UndoUIController>();
             Boton("btn_deshacer", "DESHACER", canvas, null, ui.Undo);
             Boton("btn_rehacer", "REHACER", canvas, null, ui.Redo);

@@ -52,6 +52,14 @@ namespace Host
             return b;
         }
 
+        // Un panel de la interfaz, oculto por escala como lo ocultan los scripts.
+        public static Transform Panel(string nombre, Transform padre)
+        {
+            Transform t = Objeto(nombre, padre, null, typeof(RectTransform), typeof(Image)).transform;
+            t.localScale = Vector3.zero;
+            return t;
+        }
+
         public static Transform canvas;
         public static GameObject accionador;
 

@@ -98,8 +98,6 @@ namespace Host
                 default:
                     bool hecho = false;
                     OrdenesSolar(a, ref hecho);
-                    OrdenesTrazados(a, ref hecho);
-                    OrdenesCatalogo(a, ref hecho);
                     OrdenesHibrida(a, ref hecho);
                     OrdenesRealidad(a, ref hecho);
                     if (!hecho) throw new ArgumentException("orden desconocida: " + a[0]);
@@ -109,8 +107,6 @@ namespace Host
 
         // Las órdenes que solo necesita una parte están en su propio archivo (Consola.<Parte>.cs).
         static partial void OrdenesSolar(List<string> a, ref bool hecho);
-        static partial void OrdenesTrazados(List<string> a, ref bool hecho);
-        static partial void OrdenesCatalogo(List<string> a, ref bool hecho);
         static partial void OrdenesHibrida(List<string> a, ref bool hecho);
         static partial void OrdenesRealidad(List<string> a, ref bool hecho);
 
@@ -152,8 +148,7 @@ namespace Host
             if (m == null) throw new ArgumentException(t.Name + " no tiene un método público " + metodo + " con " + args.Length + " argumentos");
             object[] valores = m.GetParameters().Select((p, i) => Convertir(args[i], p.ParameterType)).ToArray();
             object r = m.Invoke(destino, valores);
-            if (r is IEnumerator e && destino is MonoBehaviour mb) mb.StartCoroutine(e);
-            else if (m.ReturnType != typeof(void)) Console.WriteLine("= " + Texto(r));
+            if (m.ReturnType != typeof(void)) Console.WriteLine("= " + Texto(r));
         }
 
         public static object Convertir(string s, Type t)

@@ -3,6 +3,6 @@
 /// </summary>
 public static class CONTROLS
 {
-    public const int NULACCION_3D = 0; // sin acción sobre el modelo 3D
-    public const int MOVER_2D = 2;     // mover en el plano la copia de un pórtico
+    public const int NULACCION_3D = 0; //sin acción sobre el modelo 3D
+    public const int MOVER_2D = 2;     //mover en el plano la copia de un pórtico
 }

@@ -2230,7 +2230,7 @@ public class PergolaHibridaBuilder : MonoBehaviour
     }
 
     // Aplica los nodos [scaleX/Y/Z] y los tags (nombre) del .glb
-    private void ProcesarParte(GameObject parte, Vector3 escalaTarget)
+    internal void ProcesarParte(GameObject parte, Vector3 escalaTarget)
     {
         foreach (Transform t in parte.GetComponentsInChildren<Transform>(true))
         {
@@ -3243,7 +3243,7 @@ public class PergolaHibridaBuilder : MonoBehaviour
         return alguno;
     }
 
-    private static bool BoundsLocalesEn(GameObject objeto, Transform espacio, out Vector3 min, out Vector3 max)
+    internal static bool BoundsLocalesEn(GameObject objeto, Transform espacio, out Vector3 min, out Vector3 max)
     {
         min = Vector3.one * 1e9f;
         max = -min;

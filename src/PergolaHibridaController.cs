@@ -1544,7 +1544,7 @@ public class PergolaHibridaController : MonoBehaviour
     
     
     
-    static readonly string[] BOTONES_AGUAS = { "1aguas_btn", "2aguas_btn", "recto_btn", "recto2_btn" };
+    internal static readonly string[] BOTONES_AGUAS = { "1aguas_btn", "2aguas_btn", "recto_btn", "recto2_btn" };
 
     public void RefrescarPanelModoCubierta()
     {

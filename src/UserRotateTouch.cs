@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
 using Siccity.GLTFUtility;
 using UnityEngine;
 
@@ -28,7 +27,6 @@ public class UserRotateTouch : MonoBehaviour
 
     // Las cubiertas se descargan de aquí: <producto con "_" por los espacios>.glb
     public string urlCubiertas = "https://assets.example/cubiertas/";
-    static readonly Regex tagRegex = new Regex("\\(([^)]+)\\)");
 
     public void cambiarEstado(int estado)
     {
@@ -169,29 +167,15 @@ public class UserRotateTouch : MonoBehaviour
             foreach (AnimationClip clip in clips) anim.AddClip(clip, clip.name);
         }
         // Las piezas llevan su etiqueta entre paréntesis en el nombre, como las del marco.
-        foreach (Transform t in escena.GetComponentsInChildren<Transform>(true))
-        {
-            Match m = tagRegex.Match(t.name);
-            if (m.Success) t.tag = m.Groups[1].Value;
-        }
+        GetComponent<PergolaHibridaBuilder>().ProcesarParte(escena.gameObject, escena.localScale);
         // La caja de la escena en su propio espacio, para llevarla a la medida pedida.
-        Vector3 min = Vector3.one * 1e9f, max = -min;
-        Matrix4x4 aEscena = escena.worldToLocalMatrix;
-        foreach (MeshFilter mf in escena.GetComponentsInChildren<MeshFilter>(true))
+        Vector3 min, max;
+        if (PergolaHibridaBuilder.BoundsLocalesEn(escena.gameObject, escena, out min, out max))
         {
-            if (mf.sharedMesh == null) continue;
-            Bounds b = mf.sharedMesh.bounds;
-            Matrix4x4 a = aEscena * mf.transform.localToWorldMatrix;
-            for (int i = 0; i < 8; i++)
-            {
-                Vector3 p = a.MultiplyPoint3x4(b.center + Vector3.Scale(b.extents, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1)));
-                min = Vector3.Min(min, p);
-                max = Vector3.Max(max, p);
-            }
+            Vector3 tam = max - min;
+            if (tam.x > 0f && tam.y > 0f && tam.z > 0f)
+                escena.localScale = Vector3.Scale(escena.localScale, new Vector3(medida.x / tam.x, medida.y / tam.y, medida.z / tam.z));
         }
-        Vector3 tam = max - min;
-        if (tam.x > 0f && tam.y > 0f && tam.z > 0f)
-            escena.localScale = Vector3.Scale(escena.localScale, new Vector3(medida.x / tam.x, medida.y / tam.y, medida.z / tam.z));
     }
 
     // La cubierta ya anidada deja libre el nombre de su capa.
@@ -227,8 +211,7 @@ public class UserRotateTouch : MonoBehaviour
         nombreEscena = nombre;
     }
 
-    // Botón de cada variante de lona y la etiqueta de su paño en la escena.
-    static readonly string[] BOTONES_AGUAS = { "1aguas_btn", "2aguas_btn", "recto_btn", "recto2_btn" };
+    // La etiqueta del paño de cada botón de PergolaHibridaController.BOTONES_AGUAS.
     static readonly string[] VARIANTES_AGUAS = { "lona agua", "lona agua 2", "recto", "recto2aguas" };
 
     /// <summary>
@@ -241,9 +224,9 @@ public class UserRotateTouch : MonoBehaviour
         if (escena != null)
             foreach (Transform t in escena.GetComponentsInChildren<Transform>(true))
                 variantes.Add(t.tag.Replace('_', ' ').Trim().ToLowerInvariant());
-        for (int i = 0; i < BOTONES_AGUAS.Length; i++)
+        for (int i = 0; i < VARIANTES_AGUAS.Length; i++)
         {
-            GameObject boton = GameObject.Find(BOTONES_AGUAS[i]);
+            GameObject boton = GameObject.Find(PergolaHibridaController.BOTONES_AGUAS[i]);
             if (boton != null) boton.transform.localScale = variantes.Contains(VARIANTES_AGUAS[i]) ? Vector3.one : Vector3.zero;
         }
     }
@@ -254,11 +237,6 @@ public class UserRotateTouch : MonoBehaviour
     public void validarAnimacionInterna()
     {
         GameObject capa = GameObject.Find(capaActiva);
-        bool animado = capa != null && capa.GetComponentInChildren<Animation>(true) != null;
-        foreach (string nombre in new[] { "btnAbre", "btnCierra" })
-        {
-            GameObject boton = GameObject.Find(nombre);
-            if (boton != null) boton.transform.localScale = animado ? Vector3.one : Vector3.zero;
-        }
+        GetComponent<PergolaHibridaController>().MostrarBotonesTecho(capa != null && capa.GetComponentInChildren<Animation>(true) != null);
     }
 }
