@@ -6,15 +6,7 @@ using UnityEngine.XR.ARSubsystems;
 namespace UnityEngine.XR.ARSubsystems
 {
     [System.Flags]
-    public enum TrackableType
-    {
-        None = 0,
-        PlaneWithinPolygon = 1,
-        PlaneWithinBounds = 2,
-        PlaneWithinInfinity = 4,
-        PlaneEstimated = 8,
-        Planes = PlaneWithinPolygon | PlaneWithinBounds | PlaneWithinInfinity | PlaneEstimated
-    }
+    public enum TrackableType { None = 0, Planes = 15 }
 }
 
 namespace UnityEngine.XR.ARFoundation

@@ -1,4 +1,4 @@
-// Replacement of the flip-book utility the project took in (FlipBookMeshArrayManual): a mesh sequence baked from an
+// Stand-in for the flip-book utility the project took in (FlipBookMeshArrayManual): a mesh sequence baked from an
 // Alembic clip, driven by hand. It shows on this object's MeshFilter the baked mesh for CurrentTime over Duration.
 using UnityEngine;
 

@@ -31,17 +31,6 @@ namespace SimpleJSON
             }
         }
 
-        public string Value
-        {
-            get
-            {
-                if (token == null) return "";
-                if (token.Type == JTokenType.Null) return "null";
-                if (token is JValue valor) return valor.Type == JTokenType.Boolean ? valor.ToString(Formatting.None) : System.Convert.ToString(valor.Value, System.Globalization.CultureInfo.InvariantCulture);
-                return "";
-            }
-        }
-
         public override string ToString()
         {
             return token == null ? "null" : token.ToString(Formatting.None);

@@ -11,7 +11,7 @@ using Newtonsoft.Json.Serialization;
 
 namespace UnityEngine
 {
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
     public static partial class Debug
     {
@@ -122,7 +122,6 @@ namespace UnityEngine
             d[key] = value;
             File.WriteAllText(Archivo, JsonConvert.SerializeObject(d, Formatting.Indented));
         }
-        public static bool HasKey(string key) { return Leer().ContainsKey(key); }
     }
 
     public static partial class JsonUtility
@@ -140,7 +139,7 @@ namespace UnityEngine
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
             {
                 JsonProperty p = base.CreateProperty(member, memberSerialization);
-                p.Readable = p.Writable = true;
+                p.Writable = true;
                 return p;
             }
         }
@@ -155,7 +154,6 @@ namespace UnityEngine
             catch (JsonReaderException e) { throw new ArgumentException("JSON parse error: " + e.Message); }
             return JsonConvert.DeserializeObject<T>(json, ajustes);
         }
-        public static string ToJson(object obj) { return JsonConvert.SerializeObject(obj, ajustes); }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }

@@ -78,13 +78,14 @@ namespace UnityEngine
             return todo || f.IsPublic || f.IsDefined(typeof(SerializeField));
         }
 
-        // Los componentes del motor se copian enteros; los scripts, como los serializa Unity (públicos y [SerializeField]).
-        static void CopiarCampos(object de, object a, Dictionary<Object, Object> mapa, bool todo, Type hasta = null)
+        // Los componentes del motor y los objetos [Serializable] se copian enteros; los scripts, como los serializa Unity
+        // (públicos y [SerializeField]).
+        static void CopiarCampos(object de, object a, Dictionary<Object, Object> mapa, bool todo, Type hasta = null, int nivel = 0)
         {
             for (Type t = de.GetType(); t != null && t != typeof(Component) && t != typeof(Object) && t != typeof(object) && t != typeof(Transform); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (Serializado(f, todo || t == typeof(Behaviour))) f.SetValue(a, Valor(f.GetValue(de), mapa, 0));
+                    if (Serializado(f, todo || t == typeof(Behaviour))) f.SetValue(a, Valor(f.GetValue(de), mapa, nivel));
                 if (t == hasta) break;
             }
         }
@@ -110,9 +111,7 @@ namespace UnityEngine
             if (tipo.IsDefined(typeof(SerializableAttribute), false) && tipo.GetConstructor(Type.EmptyTypes) != null)
             {
                 object nuevo = Activator.CreateInstance(tipo);
-                for (Type t = tipo; t != null && t != typeof(object); t = t.BaseType)
-                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (!f.IsStatic && !f.IsInitOnly) f.SetValue(nuevo, Valor(f.GetValue(v), mapa, nivel + 1));
+                CopiarCampos(v, nuevo, mapa, true, null, nivel + 1);
                 return nuevo;
             }
             return v;

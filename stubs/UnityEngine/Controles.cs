@@ -8,10 +8,10 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperLeft = 0, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5 }
     public enum HorizontalWrapMode { Wrap, Overflow }
     public enum VerticalWrapMode { Truncate, Overflow }
-    public enum TouchScreenKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress }
+    public enum TouchScreenKeyboardType { Default = 0, NumberPad = 4 }
 
     public partial class Font : Object
     {
@@ -55,29 +55,15 @@ namespace UnityEngine.UI
         public int resizeTextMaxSize { get; set; } = 40;
     }
 
-    // Como en Unity: el valor queda siempre dentro de [minValue, maxValue] (redondeado con wholeNumbers) y avisa
-    // a onValueChanged cuando cambia, también al cambiar el rango.
+    // Como en Unity: el valor queda siempre dentro de [minValue, maxValue], también al cambiar el rango.
     public partial class Slider : Selectable
     {
-        [Serializable] public class SliderEvent : UnityEvent<float> { }
-
         float minimo, maximo = 1f, valor;
-        bool enteros;
-        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-        public float minValue { get { return minimo; } set { minimo = value; Fijar(valor, true); } }
-        public float maxValue { get { return maximo; } set { maximo = value; Fijar(valor, true); } }
-        public bool wholeNumbers { get { return enteros; } set { enteros = value; Fijar(valor, true); } }
-        public float value { get { return valor; } set { Fijar(value, true); } }
-        public void SetValueWithoutNotify(float input) { Fijar(input, false); }
+        public float minValue { get { return minimo; } set { minimo = value; Fijar(valor); } }
+        public float maxValue { get { return maximo; } set { maximo = value; Fijar(valor); } }
+        public float value { get { return valor; } set { Fijar(value); } }
 
-        void Fijar(float v, bool avisar)
-        {
-            float nuevo = Mathf.Clamp(v, minimo, maximo);
-            if (enteros) nuevo = Mathf.Round(nuevo);
-            if (nuevo == valor) return;
-            valor = nuevo;
-            if (avisar) onValueChanged.Invoke(valor);
-        }
+        void Fijar(float v) { valor = Mathf.Clamp(v, minimo, maximo); }
     }
 
     // La lista desplegable: sus opciones, la elegida (value) y el texto que la muestra (captionText).

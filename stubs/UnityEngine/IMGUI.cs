@@ -5,8 +5,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
-    public enum ScaleMode { StretchToFill = 0, ScaleAndCrop = 1, ScaleToFit = 2 }
+    public enum FontStyle { Normal = 0, Bold = 1 }
+    public enum ScaleMode { StretchToFill = 0 }
 
     public partial class GUIStyleState
     {
@@ -28,9 +28,7 @@ namespace UnityEngine
 
     public sealed partial class GUILayoutOption
     {
-        internal readonly string tipo;
-        internal readonly float valor;
-        internal GUILayoutOption(string tipo, float valor) { this.tipo = tipo; this.valor = valor; }
+        internal GUILayoutOption() { }
     }
 
     public partial class GUI
@@ -87,8 +85,8 @@ namespace UnityEngine
 
     public partial class GUILayout
     {
-        public static GUILayoutOption Width(float width) { return new GUILayoutOption("Width", width); }
-        public static GUILayoutOption Height(float height) { return new GUILayoutOption("Height", height); }
+        public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
+        public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
 
         public static void BeginArea(Rect screenRect) { }
         public static void EndArea() { }

@@ -1,7 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine): Texture2D.LoadImage (decoded by StbImageSharp), Sprite.Create,
-// Material.SetFloat.
+// Stand-in for the Unity engine (UnityEngine): Texture2D.LoadImage (decoded by StbImageSharp), Sprite.Create.
 using System;
-using System.Collections.Generic;
 using StbImageSharp;
 
 namespace UnityEngine
@@ -31,11 +29,5 @@ namespace UnityEngine
         {
             return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height) };
         }
-    }
-
-    public partial class Material
-    {
-        internal readonly Dictionary<string, float> flotantes = new Dictionary<string, float>();
-        public void SetFloat(string name, float value) { flotantes[name] = value; }
     }
 }

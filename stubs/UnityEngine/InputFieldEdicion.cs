@@ -4,10 +4,10 @@ namespace UnityEngine.UI
 {
     public partial class InputField
     {
-        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
-        public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
-        public enum InputType { Standard, AutoCorrect, Password }
-        public enum CharacterValidation { None, Integer, Decimal, Alphanumeric, Name, EmailAddress }
+        public enum ContentType { Standard = 0, Custom = 9 }
+        public enum LineType { SingleLine }
+        public enum InputType { Standard }
+        public enum CharacterValidation { None }
         public delegate char OnValidateInput(string text, int charIndex, char addedChar);
 
         bool enfocado;

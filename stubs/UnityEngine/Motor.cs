@@ -8,6 +8,8 @@ using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("host")]
 [assembly: InternalsVisibleTo("Program.Tests")]
+[assembly: InternalsVisibleTo("RestClient")]
+[assembly: InternalsVisibleTo("GLTFUtility")]
 
 namespace UnityEngine
 {
@@ -48,7 +50,6 @@ namespace UnityEngine
                 m = t.GetMethod(nombre, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
             return metodos[(tipo, nombre)] = m;
         }
-        internal static bool Tiene(Component c, string nombre) { return Metodo(c.GetType(), nombre) != null; }
 
         internal static void Llamar(Component c, string nombre)
         {
@@ -173,12 +174,7 @@ namespace UnityEngine
             {
                 foreach (Transform h in g.transform.hijos.ToList()) DestruirAhora(h.gameObject);
                 bool activo = g.activeInHierarchy;
-                foreach (Component c in g.componentes.ToList())
-                {
-                    if (activo && c is Behaviour b && b.enabled && despiertos.Contains(c)) Llamar(c, "OnDisable");
-                    if (despiertos.Contains(c)) Llamar(c, "OnDestroy");
-                    c.destruido = true;
-                }
+                foreach (Component c in g.componentes.ToList()) Desmontar(c, activo);
                 g.transform.padre?.hijos.Remove(g.transform);
                 g.destruido = true;
                 objetos.Remove(g);
@@ -186,12 +182,18 @@ namespace UnityEngine
             else if (o is Transform t) DestruirAhora(t.gameObject);
             else if (o is Component c)
             {
-                if (c.go != null && c.go.activeInHierarchy && c is Behaviour b && b.enabled && despiertos.Contains(c)) Llamar(c, "OnDisable");
-                if (despiertos.Contains(c)) Llamar(c, "OnDestroy");
+                Desmontar(c, c.go != null && c.go.activeInHierarchy);
                 c.go?.componentes.Remove(c);
-                c.destruido = true;
             }
             else o.destruido = true;
+        }
+
+        // Un componente que se destruye: OnDisable si estaba activo y habilitado, OnDestroy si despertó.
+        static void Desmontar(Component c, bool activo)
+        {
+            if (activo && c is Behaviour b && b.enabled && despiertos.Contains(c)) Llamar(c, "OnDisable");
+            if (despiertos.Contains(c)) Llamar(c, "OnDestroy");
+            c.destruido = true;
         }
     }
 }

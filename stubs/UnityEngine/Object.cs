@@ -39,13 +39,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object { return (T)Clonador.Instanciar(original, null, true); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clonador.Instanciar(original, parent, false); }
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Clonador.Instanciar(original, parent, worldPositionStays); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T copia = Instantiate(original);
-            Transform t = copia is GameObject g ? g.transform : (copia as Component)?.transform;
-            if (t != null) t.SetPositionAndRotation(position, rotation);
-            return copia;
-        }
 
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object { return Motor.ComponentesActivos().OfType<T>().ToArray(); }
@@ -53,7 +46,7 @@ namespace UnityEngine
         public static T FindAnyObjectByType<T>() where T : Object { return FindObjectOfType<T>(); }
     }
 
-    public enum FindObjectsSortMode { None = 0, InstanceID = 1 }
+    public enum FindObjectsSortMode { None = 0 }
 
     public sealed partial class GameObject : Object
     {
@@ -132,11 +125,6 @@ namespace UnityEngine
             lista.AddRange(g.componentes.OfType<T>());
             foreach (Transform h in g.transform.hijos.ToList()) Recorrer(h.gameObject, inactivos, lista);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent) { T c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
-            return default(T);
-        }
 
         public static GameObject Find(string name)
         {
@@ -154,7 +142,6 @@ namespace UnityEngine
             return Motor.ObjetosActivos().FirstOrDefault(g => g.name == name);
         }
         public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag) { return Motor.ObjetosActivos().Where(g => g.tag == tag).ToArray(); }
     }
 
@@ -167,12 +154,9 @@ namespace UnityEngine
         public bool CompareTag(string tag) { return go.CompareTag(tag); }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public Component GetComponent(Type tipo) { return go.GetComponent(tipo); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
     }
 
     public partial class Behaviour : Component
@@ -188,13 +172,11 @@ namespace UnityEngine
                 if (go != null && go.enEscena && go.activeInHierarchy && !destruido) Motor.Llamar(this, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled { get { return habilitado && go != null && go.activeInHierarchy; } }
     }
 
     public partial class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Motor.IniciarCorrutina(this, routine); }
-        public void StopAllCoroutines() { Motor.DetenerCorrutinas(this); }
     }
 
     public partial class YieldInstruction { }

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine): Resources, TextAsset, and the plain JSON prefabs and materials of src/Resources.
+// Stand-in for the Unity engine (UnityEngine): Resources (loads, built-in fonts, loaded objects), TextAsset, and the plain
+// JSON prefabs and materials and the images (as sprites) of src/Resources.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,14 +13,29 @@ namespace UnityEngine
     {
         public TextAsset(string text) { this.text = text; }
         public string text { get; }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
     }
 
     public static partial class Resources
     {
+        static readonly Dictionary<string, Object> integrados = new Dictionary<string, Object>();
+
         public static Object Load(string path) { return Load<Object>(path); }
         public static T Load<T>(string path) where T : Object { return Recursos.Cargar(path, typeof(T)) as T; }
-        public static Object Load(string path, Type systemTypeInstance) { return Recursos.Cargar(path, systemTypeInstance); }
+
+        // Las fuentes integradas del motor (LegacyRuntime.ttf): una por nombre.
+        public static T GetBuiltinResource<T>(string path) where T : Object
+        {
+            if (typeof(T) != typeof(Font) || !path.EndsWith(".ttf")) throw new ArgumentException("The resource " + path + " could not be loaded from the resource file!");
+            if (!integrados.TryGetValue(path, out Object o)) integrados[path] = o = new Font(Path.GetFileNameWithoutExtension(path));
+            return (T)o;
+        }
+
+        // Lo cargado: los objetos y componentes de la escena (también inactivos) y los recursos ya leídos.
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object
+        {
+            IEnumerable<Object> escena = Motor.Todos().SelectMany(g => new Object[] { g }.Concat(g.componentes));
+            return escena.Concat(Recursos.Cargados()).OfType<T>().Distinct().ToArray();
+        }
     }
 
     internal static partial class Recursos
@@ -27,13 +43,13 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
         internal static string Carpeta { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
         internal static void Vaciar() { cache.Clear(); }
+        internal static IEnumerable<Object> Cargados() { return cache.Values; }
 
-        // Cada tipo de recurso se lee de su propio formato: <ruta>.prefab.json, <ruta>.mat.json, texto.
+        // Cada tipo de recurso se lee de su propio formato: <ruta>.prefab.json, <ruta>.mat.json, texto (.json), imagen (.png).
         static readonly (string ext, Type tipo, Func<string, Object> leer)[] formatos =
         {
             (".prefab.json", typeof(GameObject), f => LeerPrefab(JObject.Parse(File.ReadAllText(f)))),
             (".mat.json", typeof(Material), f => LeerMaterial(Path.GetFileName(f).Replace(".mat.json", ""), JObject.Parse(File.ReadAllText(f)))),
-            (".txt", typeof(TextAsset), f => new TextAsset(File.ReadAllText(f))),
             (".json", typeof(TextAsset), f => new TextAsset(File.ReadAllText(f))),
             (".png", typeof(Sprite), f => LeerSprite(f)),
         };
@@ -62,6 +78,14 @@ namespace UnityEngine
             Material m = new Material((Shader)null) { name = nombre };
             if (j["color"] is JArray c) m.color = new Color((float)c[0], (float)c[1], (float)c[2], c.Count > 3 ? (float)c[3] : 1f);
             return m;
+        }
+
+        // Una imagen de src/Resources como Sprite: toda la textura, con el pivote en el centro.
+        static Sprite LeerSprite(string archivo)
+        {
+            Texture2D tex = new Texture2D(2, 2);
+            tex.LoadImage(File.ReadAllBytes(archivo));
+            return Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), new Vector2(0.5f, 0.5f));
         }
 
         internal static Vector3 V3(JToken t, Vector3 def)

@@ -5,12 +5,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using UnityEngine.Networking;
-
-[assembly: InternalsVisibleTo("RestClient")]
-[assembly: InternalsVisibleTo("GLTFUtility")]
 
 namespace UnityEngine
 {
@@ -19,15 +15,9 @@ namespace UnityEngine
         readonly Task<Red.Respuesta> tarea;
         Texture2D textura;
 
-        public WWW(string url)
-        {
-            this.url = url;
-            tarea = Red.Pedir("GET", url, null);
-        }
+        public WWW(string url) { tarea = Red.Pedir("GET", url, null); }
 
-        public string url { get; }
-        public bool isDone { get { return tarea.IsCompleted; } }
-        public override bool keepWaiting { get { return !isDone; } }
+        public override bool keepWaiting { get { return !tarea.IsCompleted; } }
 
         // Como en Unity, leer el resultado antes de tiempo espera a que llegue.
         Red.Respuesta Respuesta()
@@ -38,16 +28,6 @@ namespace UnityEngine
 
         // null si no hubo respuesta; con respuesta, su cuerpo aunque sea un error HTTP.
         public byte[] bytes { get { return Respuesta()?.cuerpo; } }
-
-        public string error
-        {
-            get
-            {
-                Red.Respuesta r = Respuesta();
-                if (r == null) return tarea.Exception?.GetBaseException().Message;
-                return r.codigo >= 400 ? r.codigo + " " + r.razon : null;
-            }
-        }
 
         // Las cabeceras en mayúsculas, con la línea de estado en "STATUS"; vacías si no hubo respuesta.
         public Dictionary<string, string> responseHeaders

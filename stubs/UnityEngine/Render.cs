@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine (UnityEngine): renderers, materials, textures and cameras. There is no renderer:
-// these hold the state the scripts set and read.
+// Stand-in for the Unity engine (UnityEngine): renderers, materials (with SetFloat), textures and cameras. There is no
+// renderer: these hold the state the scripts set and read.
+using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -17,6 +18,8 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
         public int renderQueue { get; set; } = 2000;
+        internal readonly Dictionary<string, float> flotantes = new Dictionary<string, float>();
+        public void SetFloat(string name, float value) { flotantes[name] = value; }
     }
 
     public partial class Texture : Object
@@ -37,7 +40,6 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
         public void Pause() { isPlaying = false; }
-        public void Stop() { isPlaying = false; }
     }
 
     public sealed partial class Sprite : Object
@@ -97,7 +99,6 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public float aspect { get; set; } = (float)Screen.width / Screen.height;
     }
 }

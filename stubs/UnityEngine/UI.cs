@@ -7,8 +7,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     [Serializable]
     public abstract partial class UnityEventBase
@@ -16,7 +14,6 @@ namespace UnityEngine.Events
         internal List<Delegate> oyentes = new List<Delegate>();
         public void RemoveAllListeners() { oyentes.Clear(); }
         protected void Agregar(Delegate d) { oyentes.Add(d); }
-        protected void Quitar(Delegate d) { oyentes.Remove(d); }
         protected void Disparar(params object[] args)
         {
             foreach (Delegate d in oyentes.ToArray()) d.DynamicInvoke(args);
@@ -27,7 +24,6 @@ namespace UnityEngine.Events
     public partial class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { Agregar(call); }
-        public void RemoveListener(UnityAction call) { Quitar(call); }
         public void Invoke() { Disparar(); }
     }
 
@@ -35,25 +31,11 @@ namespace UnityEngine.Events
     public abstract partial class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Agregar(call); }
-        public void RemoveListener(UnityAction<T0> call) { Quitar(call); }
         public void Invoke(T0 arg0) { Disparar(arg0); }
     }
 
     [Serializable]
-    public abstract partial class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) { Agregar(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { Quitar(call); }
-        public void Invoke(T0 arg0, T1 arg1) { Disparar(arg0, arg1); }
-    }
-
-    [Serializable]
-    public abstract partial class UnityEvent<T0, T1, T2> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1, T2> call) { Agregar(call); }
-        public void RemoveListener(UnityAction<T0, T1, T2> call) { Quitar(call); }
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { Disparar(arg0, arg1, arg2); }
-    }
+    public abstract partial class UnityEvent<T0, T1, T2> : UnityEventBase { }
 }
 
 namespace UnityEngine.EventSystems
@@ -78,14 +60,13 @@ namespace UnityEngine.UI
     {
         public virtual Color color { get; set; } = Color.white;
         public bool raycastTarget { get; set; } = true;
-        public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
     public partial class MaskableGraphic : Graphic { }
 
     public partial class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum Type { Simple }
         public Sprite sprite { get; set; }
         public Type type { get; set; }
     }

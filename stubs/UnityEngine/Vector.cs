@@ -21,8 +21,6 @@ namespace UnityEngine
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-        public static bool operator ==(Vector2 a, Vector2 b) { float dx = a.x - b.x, dy = a.y - b.y; return dx * dx + dy * dy < 1e-10f; }
-        public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
 
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
@@ -32,12 +30,7 @@ namespace UnityEngine
         public override int GetHashCode() => HashCode.Combine(x, y);
 
         public override string ToString() => ToString(null, null);
-        public string ToString(string format) => ToString(format, null);
-        public string ToString(string format, IFormatProvider provider)
-        {
-            format = string.IsNullOrEmpty(format) ? "F2" : format; provider ??= CultureInfo.InvariantCulture;
-            return "(" + x.ToString(format, provider) + ", " + y.ToString(format, provider) + ")";
-        }
+        public string ToString(string format, IFormatProvider provider) => Componentes.Texto(format, "F2", provider, x, y);
     }
 
     public partial struct Vector3 : IEquatable<Vector3>, IFormattable
@@ -65,14 +58,12 @@ namespace UnityEngine
         public float sqrMagnitude => x * x + y * y + z * z;
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
         public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-        public void Normalize() => this = normalized;
 
         public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
         public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t); }
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-        public void Scale(Vector3 s) { x *= s.x; y *= s.y; z *= s.z; }
         public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z));
         public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z));
 
@@ -80,19 +71,6 @@ namespace UnityEngine
         {
             float d = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
             return d < 1e-15f ? 0f : (float)Math.Acos(Mathf.Clamp(Dot(from, to) / d, -1f, 1f)) * Mathf.Rad2Deg;
-        }
-
-        public static Vector3 ProjectOnPlane(Vector3 v, Vector3 n)
-        {
-            float s = Dot(n, n);
-            return s < Mathf.Epsilon ? v : v - n * (Dot(v, n) / s);
-        }
-
-        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDelta)
-        {
-            Vector3 d = target - current; float s = d.sqrMagnitude;
-            if (s == 0f || (maxDelta >= 0f && s <= maxDelta * maxDelta)) return target;
-            return current + d / (float)Math.Sqrt(s) * maxDelta;
         }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -110,11 +88,7 @@ namespace UnityEngine
 
         public override string ToString() => ToString(null, null);
         public string ToString(string format) => ToString(format, null);
-        public string ToString(string format, IFormatProvider provider)
-        {
-            format = string.IsNullOrEmpty(format) ? "F2" : format; provider ??= CultureInfo.InvariantCulture;
-            return "(" + x.ToString(format, provider) + ", " + y.ToString(format, provider) + ", " + z.ToString(format, provider) + ")";
-        }
+        public string ToString(string format, IFormatProvider provider) => Componentes.Texto(format, "F2", provider, x, y, z);
     }
 
     public partial struct Vector4 : IEquatable<Vector4>, IFormattable
@@ -124,18 +98,24 @@ namespace UnityEngine
         public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
         public static implicit operator Vector3(Vector4 v) => new Vector3(v.x, v.y, v.z);
-        public static implicit operator Vector4(Vector3 v) => new Vector4(v.x, v.y, v.z, 0f);
 
         public bool Equals(Vector4 o) => x.Equals(o.x) && y.Equals(o.y) && z.Equals(o.z) && w.Equals(o.w);
         public override bool Equals(object o) => o is Vector4 v && Equals(v);
         public override int GetHashCode() => HashCode.Combine(x, y, z, w);
 
         public override string ToString() => ToString(null, null);
-        public string ToString(string format) => ToString(format, null);
-        public string ToString(string format, IFormatProvider provider)
+        public string ToString(string format, IFormatProvider provider) => Componentes.Texto(format, "F2", provider, x, y, z, w);
+    }
+
+    // Los componentes de un vector, giro o color como "(a, b, ...)": con el formato dado o el suyo por defecto, y la
+    // cultura invariante si no se da otra.
+    internal static class Componentes
+    {
+        internal static string Texto(string format, string porDefecto, IFormatProvider provider, params float[] valores)
         {
-            format = string.IsNullOrEmpty(format) ? "F2" : format; provider ??= CultureInfo.InvariantCulture;
-            return "(" + x.ToString(format, provider) + ", " + y.ToString(format, provider) + ", " + z.ToString(format, provider) + ", " + w.ToString(format, provider) + ")";
+            if (string.IsNullOrEmpty(format)) format = porDefecto;
+            provider ??= CultureInfo.InvariantCulture;
+            return "(" + string.Join(", ", Array.ConvertAll(valores, v => v.ToString(format, provider))) + ")";
         }
     }
 }
