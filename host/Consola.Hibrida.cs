@@ -18,7 +18,7 @@ namespace Host
                 return;
             }
             if (a[0] != "slide") return;
-            // Como arrastrar el slider: el valor queda en su rango y avisa a onValueChanged.
+            // Como arrastrar el slider: el valor queda en su rango.
             Slider s = (Slider)Componente(Objeto(a[1]), "Slider");
             if (s.interactable) s.value = float.Parse(a[2], CultureInfo.InvariantCulture);
             hecho = true;
