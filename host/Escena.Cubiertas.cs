@@ -27,13 +27,19 @@ namespace Host
 
             // Las variantes de lona del design y sus copias del panel híbrido (cada una toma la escala de la suya).
             Transform aguas = Objeto("aguas_grp_hib", Panel("modo_cubierta_hib", canvas), null, typeof(RectTransform)).transform;
-            foreach (string n in new[] { "1aguas_btn", "2aguas_btn", "recto_btn", "recto2_btn" })
+            // Cada botón de aguas muestra en la escena su variante de lona.
+            UserRotateTouch urt = accionador.GetComponent<UserRotateTouch>();
+            string[] variantes = { "lona agua", "lona agua 2", "recto", "recto2aguas" };
+            string[] botones = { "1aguas_btn", "2aguas_btn", "recto_btn", "recto2_btn" };
+            for (int i = 0; i < botones.Length; i++)
             {
-                Boton(n, "", canvas).transform.localScale = Vector3.zero;
-                Boton(n + "_hib", "", aguas).transform.localScale = Vector3.zero;
+                string variante = variantes[i];
+                Boton(botones[i], "", canvas, null, () => urt.elegirAguas(variante)).transform.localScale = Vector3.zero;
+                Boton(botones[i] + "_hib", "", aguas, null, () => urt.elegirAguas(variante)).transform.localScale = Vector3.zero;
             }
 
-            foreach (string n in new[] { "btnAbre", "btnCierra" }) Boton(n, "", canvas).transform.localScale = Vector3.zero;
+            Boton("btnAbre", "", canvas, null, urt.abrirTecho).transform.localScale = Vector3.zero;
+            Boton("btnCierra", "", canvas, null, urt.cerrarTecho).transform.localScale = Vector3.zero;
             Objeto("referencia");
 
             Transform cerramientos = Panel("cerramiento_dynamic", canvas);

@@ -23,6 +23,11 @@ namespace Host
             Cubiertas();
             Realidad();
             Motor.DespertarEscena();
+            // Al abrir la escena el panel de la híbrida toma los rangos de sus sliders y cablea sus botones.
+            PergolaHibridaController ctrl = accionador.GetComponent<PergolaHibridaController>();
+            ctrl.AplicarDimensiones(GameObject.Find("largo_sld").GetComponent<Slider>(), GameObject.Find("proyec_sld").GetComponent<Slider>(),
+                                    GameObject.Find("altura_sld").GetComponent<Slider>());
+            ctrl.WirarBotones();
         }
 
         // Cada parte de la aplicación monta sus objetos en su propio archivo (Escena.<Parte>.cs).
@@ -48,7 +53,7 @@ namespace Host
             Objeto("Text", g.transform, null, typeof(RectTransform), typeof(Text)).GetComponent<Text>().text = texto;
             if (icono) Objeto("icono", g.transform, null, typeof(SpriteRenderer));
             Button b = g.GetComponent<Button>();
-            if (alPulsar != null) b.onClick.AddListener(alPulsar);
+            if (alPulsar != null) b.onClick.persistentes.Add(alPulsar);
             return b;
         }
 
@@ -88,7 +93,10 @@ namespace Host
             foreach (string n in new[] { "bt_Rojo_G1", "bt_Blanco_G1", "bt_Rojo_G2" }) Boton(n, n.Split('_')[1], canvas, "bt_colorgrupo", bc.ColorSubGrupo);
             foreach (string t in new[] { "Cota", "Texto" }) Boton("btn_" + t.ToLower(), t, canvas, "controles3", () => bc.ColorControles(t), true);
             foreach (string t in new[] { "Liso", "Prismatico" }) Boton("btn_flex_" + t.ToLower(), t, canvas, "tipo_flexiglass", () => bc.ColorFlexiglass(t));
-            foreach (string t in new[] { "Negro", "Gris" }) Boton("btn_clr_" + t.ToLower(), t, canvas, "btn_clr", () => bc.ColorBoton(t));
+            // Un botón de color por material de src/Resources; el "_sin" lo pinta en la capa sin.
+            UserRotateTouch urt = accionador.GetComponent<UserRotateTouch>();
+            foreach (string t in new[] { "negro", "grafito", "blanco", "negro_sin", "grafito_sin", "blanco_sin" })
+                Boton("btn_clr_" + t, t, canvas, "btn_clr", () => { bc.ColorBoton(t); urt.aplicarColor(t); });
             foreach (string t in new[] { "+", "-" }) Boton("btn_zoom" + (t == "+" ? "_mas" : "_menos"), t, canvas, "ControlesZoom", () => bc.ColorZoom(t), true);
             foreach (string t in new[] { "1", "2", "3" }) Boton("btn_capa" + t, t, canvas, "capa", () => bc.ColorCapa(t));
             Boton("capaGrilla", "capaGrilla", canvas);

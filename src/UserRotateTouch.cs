@@ -28,6 +28,37 @@ public class UserRotateTouch : MonoBehaviour
     // Las cubiertas se descargan de aquí: <producto con "_" por los espacios>.glb
     public string urlCubiertas = "https://assets.example/cubiertas/";
 
+    float mousexStart, mouseyStart; //dónde se pulsó
+
+    /// <summary>
+    /// Un arrastre del puntero mueve según el modo: la copia de un pórtico (MOVER_2D) o el modelo (MOVER_3D) en el
+    /// plano del suelo; el poste seleccionado (48) por su recorrido (horizontal) o estirándolo (vertical). Como en
+    /// CreatePath, se mide desde donde se pulsó y no cuenta lo que cae sobre la interfaz.
+    /// </summary>
+    void Update()
+    {
+        if (UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject()) return;
+        if (Input.GetMouseButtonDown(0))
+        {
+            mousexStart = Input.mousePosition.x;
+            mouseyStart = Input.mousePosition.y;
+        }
+        if (!Input.GetMouseButton(0)) return;
+        float sensibility = 0.0005f;
+        float mousexEnd = (Input.mousePosition.x - mousexStart) * sensibility;
+        float mouseyEnd = (Input.mousePosition.y - mouseyStart) * sensibility;
+        if ((controlRotacion == CONTROLS.MOVER_2D || controlRotacion == CONTROLS.MOVER_3D) && modeloObjeto != null)
+        {
+            modeloObjeto.transform.Translate(new Vector3(mousexEnd, 0, mouseyEnd), Space.World);
+        }
+        else if (controlRotacion == 48)
+        {
+            PergolaHibridaBuilder builder = GetComponent<PergolaHibridaBuilder>();
+            if (Mathf.Abs(mousexEnd) > Mathf.Abs(mouseyEnd)) builder.MoverEnTrack(mousexEnd);
+            else if (mouseyEnd != 0f) builder.EscalarPosteY(mouseyEnd);
+        }
+    }
+
     public void cambiarEstado(int estado)
     {
         controlRotacion = estado;
@@ -103,12 +134,39 @@ public class UserRotateTouch : MonoBehaviour
     public void SetProductoActivo(string producto)
     {
         productoActivo = producto ?? "";
+        GetComponent<PergolaHibridaController>().RefrescarBotonColorMarco(productoActivo.StartsWith(PergolaHibridaController.PRODUCT_ID));
     }
 
     // Lo que pintan los colores de estructura: "todo", "marco", "rejilla", "marcopanel"...
     public void setColEstructura(string modo)
     {
         colEstructuraActivo = modo;
+    }
+
+    /// <summary>
+    /// Botones de color (btn_clr): pinta con ese material lo que dice colEstructuraActivo; "negro_sin" es "negro"
+    /// en la capa sin.
+    /// </summary>
+    public void aplicarColor(string color)
+    {
+        int capaSin = color.EndsWith("_sin") ? 1 : 0;
+        if (capaSin == 1) color = color.Substring(0, color.Length - "_sin".Length);
+        PergolaHibridaBuilder builder = GetComponent<PergolaHibridaBuilder>();
+        switch (colEstructuraActivo)
+        {
+            case "marco": builder.AplicarColorMarco(color, capaSin); break;
+            case "rejilla": builder.AplicarColorRejilla(color, capaSin); break;
+            case "marcopanel": builder.AplicarColorMarcoPanel(color, capaSin); break;
+            case "postes":
+                if (postePlus != null) builder.AplicarColorPosteSeleccionado(color, capaSin);
+                else builder.AplicarColorPostesYPorticos(color, capaSin);
+                break;
+            case "todo":
+            case "estructura":
+                builder.AplicarColorMarco(color, capaSin);
+                builder.AplicarColorPostesYPorticos(color, capaSin);
+                break;
+        }
     }
 
     public void SetHibridaPanelAbierto(int abierto)
@@ -232,11 +290,53 @@ public class UserRotateTouch : MonoBehaviour
     }
 
     /// <summary>
+    /// Botones de aguas: en la escena de nombreEscena se ven las piezas de esa variante de lona y se ocultan las de
+    /// las demás.
+    /// </summary>
+    public void elegirAguas(string variante)
+    {
+        GameObject escena = GameObject.Find(nombreEscena);
+        if (escena == null) return;
+        foreach (Transform t in escena.GetComponentsInChildren<Transform>(true))
+        {
+            string v = t.tag.Replace('_', ' ').Trim().ToLowerInvariant();
+            if (System.Array.IndexOf(VARIANTES_AGUAS, v) >= 0) t.localScale = v == variante ? Vector3.one : Vector3.zero;
+        }
+    }
+
+    // La animación del techo: la del modelo de la capa activa (null si no tiene).
+    Animation animacionTecho()
+    {
+        GameObject capa = GameObject.Find(capaActiva);
+        return capa != null ? capa.GetComponentInChildren<Animation>(true) : null;
+    }
+
+    /// <summary>
     /// Los botones de abrir y cerrar el techo solo se ven si el modelo de la capa activa tiene animación.
     /// </summary>
     public void validarAnimacionInterna()
     {
-        GameObject capa = GameObject.Find(capaActiva);
-        GetComponent<PergolaHibridaController>().MostrarBotonesTecho(capa != null && capa.GetComponentInChildren<Animation>(true) != null);
+        GetComponent<PergolaHibridaController>().MostrarBotonesTecho(animacionTecho() != null);
+    }
+
+    // btnAbre y btnCierra: el clip del techo hacia delante (abre) o hacia atrás desde el final (cierra).
+    public void abrirTecho() { reproducirTecho(1f); }
+    public void cerrarTecho() { reproducirTecho(-1f); }
+
+    void reproducirTecho(float sentido)
+    {
+        Animation anim = animacionTecho();
+        if (anim == null)
+        {
+            Debug.LogWarning("UserRotateTouch: la capa " + capaActiva + " no tiene techo que abrir o cerrar");
+            return;
+        }
+        foreach (AnimationState estado in anim)
+        {
+            estado.speed = sentido;
+            if (!anim.IsPlaying(estado.name)) estado.time = sentido > 0f ? 0f : estado.length;
+            anim.Play(estado.name);
+            return;
+        }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: UnityEngine.Events, UnityEngine.EventSystems and UnityEngine.UI (state only, nothing drawn).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Events;
 
 namespace UnityEngine.Events
@@ -12,11 +13,13 @@ namespace UnityEngine.Events
     public abstract partial class UnityEventBase
     {
         internal List<Delegate> oyentes = new List<Delegate>();
+        // Los cableados en el Inspector (persistentes) van primero y RemoveAllListeners no los quita.
+        internal List<Delegate> persistentes = new List<Delegate>();
         public void RemoveAllListeners() { oyentes.Clear(); }
         protected void Agregar(Delegate d) { oyentes.Add(d); }
         protected void Disparar(params object[] args)
         {
-            foreach (Delegate d in oyentes.ToArray()) d.DynamicInvoke(args);
+            foreach (Delegate d in persistentes.Concat(oyentes).ToArray()) d.DynamicInvoke(args);
         }
     }
 

@@ -78,6 +78,9 @@ public class CubiertasTests : PruebaHibrida
         Assert.Equal("pergostar design", design.GetChild(0).name);
         Assert.Equal(BajoViga() + 0.013f, Banda(design).min.y, 3); // la banda apoya en la viga con su margen
         Assert.Equal(Vector3.one, Escala("1aguas_btn_hib"));
+        Pulsar("2aguas_btn_hib"); // se ve el paño de esa variante y no los demás
+        Transform[] panos = design.GetComponentsInChildren<Transform>(true).Where(t => t.name.StartsWith("lona_")).ToArray();
+        Assert.Equal(new[] { "lona_2aguas (lona_agua_2)" }, panos.Where(t => t.localScale == Vector3.one).Select(t => t.name));
         Assert.Equal(Vector3.zero, Escala("btnAbre")); // abrir y cerrar solo con Galaxy o panel animado
 
         Pulsar("btn_cubierta_vidrio");
@@ -102,8 +105,10 @@ public class CubiertasTests : PruebaHibrida
         Assert.Equal("D+D", Texto("btn_switch_viga"));
         Esperar(() => B.CubiertaAnimadaActiva);
         Assert.False(B.PanelFijoActivo);
-        Assert.NotNull(B.Root.Find("cubierta_animada").GetComponentInChildren<Animation>()["Principal"]);
+        Animation panel = B.Root.Find("cubierta_animada").GetComponentInChildren<Animation>();
         Assert.Equal(Vector3.one, Escala("btnAbre"));
+        Pulsar("btnAbre");
+        Assert.True(panel.IsPlaying("Principal"));
 
         Pulsar("btn_cubierta_sin");
         Frames(2);
@@ -188,7 +193,7 @@ public class CubiertasTests : PruebaHibrida
         {
             for (int i = 0; i < 7; i++) Assert.Equal(ap.PosicionX(i, 7, ap.progreso, m), lamas[i].localPosition.x, 4);
         }
-        anim.Play("Principal 2");
+        Pulsar("btnAbre");
         Frames(30);
         Assert.Equal(anim["Principal 2"].normalizedTime, ap.progreso, 4);
         Assert.InRange(ap.progreso, 0.2f, 0.3f);
@@ -205,11 +210,20 @@ public class CubiertasTests : PruebaHibrida
         Assert.Equal(1, SyvitroGalaxyApertura.FijarModo(Obj("capa1"), SyvitroGalaxyApertura.ModoApertura.Lateral));
         Frames(1);
         Posiciones(SyvitroGalaxyApertura.ModoApertura.Lateral);
+        Pulsar("btnCierra"); // el clip hacia atrás vuelve a desplegarlas
+        Frames(2);
+        Assert.InRange(ap.progreso, 0.9f, 0.99f);
+        Esperar(() => !anim.isPlaying);
+        Frames(1);
+        Assert.Equal(0f, ap.progreso);
+        Posiciones(SyvitroGalaxyApertura.ModoApertura.Lateral);
 
         Pulsar("btn_cubierta_sin");
         Frames(2);
         Assert.Empty(Urt.capasGalaxy);
         Assert.Equal(Vector3.zero, Escala("apertura_multiopcion_hib"));
+        Pulsar("btnAbre");
+        Assert.True(Avisa("no tiene techo que abrir o cerrar"));
     }
 
     [Fact]

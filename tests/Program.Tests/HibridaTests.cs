@@ -14,7 +14,7 @@ public class HibridaTests : PruebaHibrida
     static Transform Fuste(string poste) { return P(poste).Cast<Transform>().First(t => t.name.Contains("[scaleY]")); }
 
     [Fact]
-    public void AplicarDimensionesFijaLosRangosYMuestraLosTiposYWirarBotonesCableaElPanel()
+    public void AlArrancarLosSlidersTomanSusRangosSeVenLosTiposYElPanelEstaCableado()
     {
         Assert.Equal(new[] { 2f, 9f, 2f, 12f, 2f, 4f, 3f }, new[] { Sld("largo_sld").minValue, Sld("largo_sld").maxValue, Sld("proyec_sld").minValue,
             Sld("proyec_sld").maxValue, Sld("altura_sld").minValue, Sld("altura_sld").maxValue, Sld("altura_sld").value });
@@ -131,9 +131,12 @@ public class HibridaTests : PruebaHibrida
     }
 
     [Fact]
-    public void SeleccionarCopiarMoverEscalarBorrarYCrearPostes()
+    public void ElMarcoSeArrastraYLosPostesSeSeleccionanCopianArrastranEstiranBorranYCrean()
     {
         Construir();
+        Vector3 capa = Obj("capa1").transform.position;
+        Arrastrar(200, 100, 10); // MOVER 3D: en el suelo, 10 frames de (200, 100) px × 0,0005
+        Cerca(capa + new Vector3(1f, 0f, 0.5f), Obj("capa1").transform.position);
         Pulsar("btn_sel_poste");
         Assert.Same(P("poste1").gameObject, Urt.postePlus);
         Assert.Equal(48, Urt.controlRotacion);
@@ -142,12 +145,12 @@ public class HibridaTests : PruebaHibrida
         Assert.Same(P("poste_extra_4").gameObject, Urt.postePlus);
         Cerca(new Vector3(-1.8f, 0f, 0f), P("poste_extra_4").localPosition);
         Assert.NotEqual("3914", Fuste("poste1").GetComponent<Renderer>().sharedMaterial.name);
-        B.MoverEnTrack(0.5f);
+        Arrastrar(100, 0, 10); // en horizontal, por su recorrido
         Cerca(new Vector3(-1.3f, 0f, 0f), P("poste_extra_4").localPosition);
-        B.MoverEnTrack(4f); // pasa la esquina y sigue por la viga derecha
+        Arrastrar(800, 0, 10); // pasa la esquina y sigue por la viga derecha
         Cerca(new Vector3(2f, 0f, -0.7f), P("poste_extra_4").localPosition);
         Assert.Equal(90f, P("poste_extra_4").localEulerAngles.y, 3);
-        B.EscalarPosteY(0.5f);
+        Arrastrar(0, 100, 10); // en vertical se estira
         B.EscalarPosteX(0.2f); // sin nodo [scaleX]: todo el poste
         Assert.Equal(3.5f, Fuste("poste_extra_4").localScale.y, 4);
         Assert.Equal(1.2f, P("poste_extra_4").localScale.x, 4);
@@ -157,6 +160,9 @@ public class HibridaTests : PruebaHibrida
         Assert.Null(P("poste_extra_4"));
         Assert.Null(Urt.postePlus);
         Assert.Equal(99, Urt.controlRotacion);
+        Arrastrar(200, 100, 10); // sin poste seleccionado el arrastre no mueve nada
+        Cerca(capa + new Vector3(1f, 0f, 0.5f), Obj("capa1").transform.position);
+        Cerca(new Vector3(-2f, 0f, 0f), P("poste1").localPosition);
         Pulsar("btn_sel_poste");
         Pulsar("btn_borrar_poste"); // una esquina solo se da de baja
         Pulsar("btn_tipo_gazebo");
@@ -273,35 +279,40 @@ public class HibridaTests : PruebaHibrida
     }
 
     [Fact]
-    public void LosColoresDelMarcoPostesYRejillaYSusBotones()
+    public void LosColoresPintanLoQueDiceElModoDelMarcoPostesYRejillaYSusBotones()
     {
+        Pulsar("btn_clr_negro"); // sin marco no hay nada que pintar
         Construir();
         Renderer viga = P("viga_trasera").GetComponentsInChildren<Renderer>().First(r => r.CompareTag("metal"));
+        string Poste(string n) { return Fuste(n).GetComponent<Renderer>().sharedMaterial.name; }
         B.SetMascarable(false);
         Assert.Equal(2000, viga.sharedMaterial.renderQueue);
         B.SetMascarable(true);
         Assert.Equal(2450, viga.sharedMaterial.renderQueue);
-        B.AplicarColorMarco("negro", 0);
-        Assert.Equal("negro", viga.sharedMaterial.name);
-        B.AplicarColorPostesYPorticos("grafito", 1);
-        Assert.Equal("grafito_sin", Fuste("poste2").GetComponent<Renderer>().sharedMaterial.name);
+        Pulsar("btn_clr_negro"); // "todo": el marco y los postes
+        Assert.Equal(new[] { "negro", "negro" }, new[] { viga.sharedMaterial.name, Poste("poste2") });
+        Pulsar("col_estructura_postes");
+        Pulsar("btn_clr_grafito_sin"); // sin poste seleccionado, todos
+        Assert.Equal(new[] { "negro", "grafito_sin" }, new[] { viga.sharedMaterial.name, Poste("poste2") });
         Pulsar("btn_sel_poste");
-        B.AplicarColorPosteSeleccionado("blanco", 0);
-        Assert.Equal("blanco", Fuste("poste1").GetComponent<Renderer>().sharedMaterial.name);
-        Assert.Equal("grafito_sin", Fuste("poste2").GetComponent<Renderer>().sharedMaterial.name);
+        Pulsar("btn_clr_blanco");
+        Assert.Equal(new[] { "blanco", "grafito_sin" }, new[] { Poste("poste1"), Poste("poste2") });
         Assert.Null(Urt.postePlus);
 
-        Ctrl.RefrescarBotonColorMarco(true);
+        Cerca(Vector3.one, Obj("col_estructura_marco").transform.localScale); // la híbrida es el producto activo
         Pulsar("col_estructura_marco");
         Assert.Equal("marco", Urt.ColEstructuraActivo);
         Assert.Equal(Color.red, Obj("col_estructura_marco").GetComponent<Image>().color);
-        Ctrl.ToggleRejilla();
+        Pulsar("btn_clr_grafito");
+        Assert.Equal(new[] { "grafito", "blanco" }, new[] { viga.sharedMaterial.name, Poste("poste1") });
+        Pulsar("btn_rejilla_toggle");
         Cerca(Vector3.one, Obj("col_estructura_rejilla").transform.localScale);
         Pulsar("col_estructura_rejilla");
         Assert.Equal(Color.white, Obj("col_estructura_marco").GetComponent<Image>().color);
-        B.AplicarColorRejilla("blanco", 1);
+        Pulsar("btn_clr_blanco_sin");
         Assert.Equal("blanco_sin", P("rejilla_perfiles/rejilla_L0_0").GetComponent<Renderer>().sharedMaterial.name);
-        Ctrl.ToggleRejilla(); // sin rejilla su botón se oculta y el modo vuelve a "todo"
+        Assert.Equal("grafito", viga.sharedMaterial.name);
+        Pulsar("btn_rejilla_toggle"); // sin rejilla su botón se oculta y el modo vuelve a "todo"
         Cerca(Vector3.zero, Obj("col_estructura_rejilla").transform.localScale);
         Assert.Equal("todo", Urt.ColEstructuraActivo);
         Assert.Equal(Color.red, Obj("col_estructura_todo").GetComponent<Image>().color);

@@ -47,6 +47,16 @@ public abstract class Prueba : IDisposable
     protected static void Pulsar(string nombre) { Consola.Ejecutar("click \"" + nombre + "\""); }
     protected static string Texto(string nombre) { return Obj(nombre).GetComponentInChildren<Text>(true).text; }
     protected static Vector3 Escala(string nombre) { return Obj(nombre).transform.localScale; }
+    // Un arrastre del puntero: lo arrastrado avanza cada frame lo que dista el puntero del sitio donde se pulsó.
+    protected static void Arrastrar(int dx, int dy, int frames)
+    {
+        Consola.Ejecutar("mouse down 960 540");
+        Frames(1);
+        Consola.Ejecutar("mouse move " + (960 + dx) + " " + (540 + dy));
+        Frames(frames);
+        Consola.Ejecutar("mouse up " + (960 + dx) + " " + (540 + dy));
+        Frames(1);
+    }
     protected bool Avisa(string texto) { return registro.Any(l => l.StartsWith("Warning") && l.Contains(texto)); }
 
     // Las respuestas llegan en otro frame: corre frames hasta que se cumpla (o falla a los ~5 s).
@@ -72,8 +82,6 @@ public abstract class PruebaHibrida : Prueba
     protected PruebaHibrida()
     {
         IniciarServidor(Path.Combine(AppContext.BaseDirectory, "../../../../../stubs/Servidor/contenido"));
-        Ctrl.AplicarDimensiones(Sld("largo_sld"), Sld("proyec_sld"), Sld("altura_sld"));
-        Ctrl.WirarBotones();
     }
 
     protected static PergolaHibridaController Ctrl { get { return Obj("Accionador").GetComponent<PergolaHibridaController>(); } }

@@ -108,8 +108,8 @@ public class SolarTests : Prueba
         Frames(1);
         Cerca(p1.poste2.n2.transform.position, barraA.transform.position);
         Assert.Equal(0.9f, barraA.transform.localScale.y, 4);
-        copia.Translate(Vector3.left);
-        Frames(1);
+        Arrastrar(-200, 0, 10); // la copia se coloca con el puntero: 10 frames de 200 px × 0,0005
+        Cerca(p1.transform.position + 2 * Vector3.left, copia.position);
         Assert.Equal(1.9f, barraA.transform.localScale.y, 4);
         Consola.Ejecutar("call Accionador UserRotateTouch.cambiarEstado 0");
         Frames(1);

@@ -13,14 +13,6 @@ public class TrazadosTests : Prueba
     static void Orden(params string[] lineas) { foreach (string l in lineas) { Consola.Ejecutar(l); Frames(1); } }
     static CreatePath Trazado(string nombre) { return Obj(nombre).GetComponent<CreatePath>(); }
     static Mesh Malla(string nombre) { return Obj(nombre).GetComponent<MeshFilter>().sharedMesh; }
-    // El nodo avanza cada frame lo que dista el puntero del sitio donde se pulsó.
-    static void Arrastrar(int dx, int dy, int frames)
-    {
-        Orden("mouse down 960 540");
-        Consola.Ejecutar("mouse move " + (960 + dx) + " " + (540 + dy));
-        Frames(frames);
-        Orden("mouse up " + (960 + dx) + " " + (540 + dy));
-    }
 
     [Fact]
     public void SueloYMascaraSeDibujanYSusNodosSeArrastran()
