@@ -38,6 +38,7 @@ namespace Host
             Miniatura(Objeto("marco", material.transform, null, typeof(RectTransform)).transform);
             Objeto("nombre", material.transform, null, typeof(RectTransform), typeof(Text));
             loader.menuMaterialButton = material;
+            Boton("btn_materiales", "MATERIALES", canvas, null, loader.mainController.activarMenuMateriales);
 
             Panel("cargando_pnl", canvas);
         }

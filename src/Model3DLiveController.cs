@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 /// <summary>
@@ -7,6 +8,17 @@ using UnityEngine;
 public class Model3DLiveController : MonoBehaviour
 {
     public Elemento3d modelo; //ficha del modelo en el catálogo
+
+    // Las partes del modelo importado toman la etiqueta que traen entre paréntesis en el nombre ("fuste (metal)"),
+    // como las del marco híbrido; las que ya llevan etiqueta la conservan.
+    void Awake()
+    {
+        foreach (Transform parte in GetComponentsInChildren<Transform>(true))
+        {
+            Match m = Regex.Match(parte.name, "\\(([^)]+)\\)");
+            if (m.Success && parte.CompareTag("Untagged")) parte.tag = m.Groups[1].Value;
+        }
+    }
 
     /// <summary>
     /// La textura pasa a las partes del modelo que llevan esa etiqueta.

@@ -135,6 +135,22 @@ public class UserRotateTouch : MonoBehaviour
     }
 
     /// <summary>
+    /// Muestra en menu_online_materials los materiales del modelo del catálogo de la capa activa.
+    /// </summary>
+    public void activarMenuMateriales()
+    {
+        GameObject capa = GameObject.Find(capaActiva);
+        Model3DLiveController modelo = capa != null ? capa.GetComponent<Model3DLiveController>() : null;
+        if (modelo == null)
+        {
+            Debug.LogWarning("UserRotateTouch: la capa activa no tiene un modelo del catálogo");
+            return;
+        }
+        GetComponent<loader3DLive>().loadMaterialModels(modelo);
+        activarMenu("menu_online_materials");
+    }
+
+    /// <summary>
     /// Pasa a una capa libre nueva (la que el llamador espera justo después) y carga en ella la escena de cubierta
     /// del producto, fuera del marco y a la medida pedida (largo en X, altura en Y, proyección en Z, en metros).
     /// Cargar la escena hace activo su producto. cargando_pnl se oculta al terminar.

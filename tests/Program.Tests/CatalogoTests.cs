@@ -35,7 +35,7 @@ public class CatalogoTests : Prueba
         IniciarServidor(web);
     }
 
-    // Una caja mínima: la raíz "caja" con dos partes, "tapa" y "aluminio", que comparten un triángulo.
+    // Una caja mínima: la raíz "caja" con dos partes, "tapa (madera)" y "aluminio", que comparten un triángulo.
     static byte[] Glb()
     {
         MemoryStream bin = new MemoryStream();
@@ -43,7 +43,7 @@ public class CatalogoTests : Prueba
         foreach (float f in new float[] { 0, 0, 0, 1, 0, 0, 0, 1, 0, 0, 0, 1, 0, 0, 1 }) w.Write(f);
         foreach (ushort i in new ushort[] { 0, 1, 2, 0 }) w.Write(i);
         string json = (@"{'asset': {'version': '2.0'}, 'scene': 0, 'scenes': [{'nodes': [0]}],
-            'nodes': [{'name': 'caja', 'children': [1, 2]}, {'name': 'tapa', 'mesh': 0}, {'name': 'aluminio', 'mesh': 0, 'translation': [1, 0, 0]}],
+            'nodes': [{'name': 'caja', 'children': [1, 2]}, {'name': 'tapa (madera)', 'mesh': 0}, {'name': 'aluminio', 'mesh': 0, 'translation': [1, 0, 0]}],
             'meshes': [{'primitives': [{'attributes': {'POSITION': 0, 'TEXCOORD_0': 1}, 'indices': 2, 'material': 0}]}],
             'materials': [{'name': 'pintura'}], 'buffers': [{'byteLength': 68}],
             'bufferViews': [{'buffer': 0, 'byteLength': 36}, {'buffer': 0, 'byteOffset': 36, 'byteLength': 24}, {'buffer': 0, 'byteOffset': 60, 'byteLength': 6}],
@@ -124,41 +124,42 @@ public class CatalogoTests : Prueba
         Cerca(new Vector3(0.5f, 0.5f, 0.5f), capa.transform.localScale);
         Assert.Same(capa, Obj("Accionador").GetComponent<UserRotateTouch>().modeloObjeto);
         Assert.Equal(3, c.modelo.materiales.Count);
-        Renderer tapa = Obj("tapa").GetComponent<Renderer>();
+        Renderer tapa = Obj("tapa (madera)").GetComponent<Renderer>();
         Assert.StartsWith("GLTFUtility/", tapa.material.shader.name);
         Assert.Equal(0f, tapa.material.flotantes["_Metallic"]);
         Assert.False(Obj("aluminio").GetComponent<Renderer>().material.flotantes.ContainsKey("_Metallic"));
-        Assert.Equal(3, Obj("tapa").GetComponent<MeshFilter>().sharedMesh.vertices.Length);
+        Assert.Equal(3, Obj("tapa (madera)").GetComponent<MeshFilter>().sharedMesh.vertices.Length);
 
         File.Delete(Path.Combine(web, "m", "caja.glb"));
         Pulsar("71");
         Frames(1);
         Assert.True(capa == null);
-        Assert.NotNull(Obj("capa1").transform.Find("caja/tapa"));
+        Assert.NotNull(Obj("capa1").transform.Find("caja/tapa (madera)"));
     }
 
     [Fact]
     public void PulsarUnMaterialPoneSuTexturaEnLasPartesDeSuEtiqueta()
     {
-        Model3DLiveController c = CargarModelo();
-        Obj("tapa").tag = "madera"; // las partes de los modelos de la aplicación llevan etiqueta; el importador no pone ninguna
-        Loader.loadMaterialModels(c, "");
-        Assert.True(Hay("roble") && Hay("pino") && Hay("lacado"));
+        Pulsar("btn_materiales"); // sin modelo del catálogo en la capa activa: solo avisa
+        Assert.True(Avisa("la capa activa no tiene un modelo del catálogo"));
+        Cerca(Vector3.zero, Escala("menu_online_materials"));
+        CargarModelo();
+        Pulsar("btn_materiales");
         Pulsar("roble");
-        Esperar(() => Obj("tapa").GetComponent<Renderer>().material.mainTexture != null);
-        Assert.Equal(2, Obj("tapa").GetComponent<Renderer>().material.mainTexture.width);
+        Esperar(() => Obj("tapa (madera)").GetComponent<Renderer>().material.mainTexture != null);
+        Assert.Equal(2, Obj("tapa (madera)").GetComponent<Renderer>().material.mainTexture.width);
         Assert.Null(Obj("aluminio").GetComponent<Renderer>().material.mainTexture);
         Assert.True(File.Exists(Path.Combine(datos, "roble_roble.png")));
     }
 
     [Fact]
-    public void ElFiltroDejaLosMaterialesCuyaEtiquetaNoLoContiene()
+    public void ElBotonDeMaterialesLosMuestraTodosConSusMiniaturas()
     {
-        Model3DLiveController c = CargarModelo();
-        Loader.loadMaterialModels(c, "madera");
-        Frames(1);
-        Assert.True(Hay("lacado"));
-        Assert.False(Hay("roble") || Hay("pino"));
+        CargarModelo();
+        Pulsar("btn_materiales");
+        Cerca(Vector3.one, Escala("menu_online_materials"));
+        Assert.True(Hay("roble") && Hay("pino") && Hay("lacado"));
+        Esperar(() => Obj("pino").transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite.texture.width == 2);
     }
 
     [Fact]
