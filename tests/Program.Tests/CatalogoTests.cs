@@ -144,22 +144,15 @@ public class CatalogoTests : Prueba
         Assert.True(Avisa("la capa activa no tiene un modelo del catálogo"));
         Cerca(Vector3.zero, Escala("menu_online_materials"));
         CargarModelo();
-        Pulsar("btn_materiales");
+        Pulsar("btn_materiales"); // todos los materiales del modelo, con sus miniaturas
+        Cerca(Vector3.one, Escala("menu_online_materials"));
+        Assert.True(Hay("roble") && Hay("pino") && Hay("lacado"));
+        Esperar(() => Obj("pino").transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite.texture.width == 2);
         Pulsar("roble");
         Esperar(() => Obj("tapa (madera)").GetComponent<Renderer>().material.mainTexture != null);
         Assert.Equal(2, Obj("tapa (madera)").GetComponent<Renderer>().material.mainTexture.width);
         Assert.Null(Obj("aluminio").GetComponent<Renderer>().material.mainTexture);
         Assert.True(File.Exists(Path.Combine(datos, "roble_roble.png")));
-    }
-
-    [Fact]
-    public void ElBotonDeMaterialesLosMuestraTodosConSusMiniaturas()
-    {
-        CargarModelo();
-        Pulsar("btn_materiales");
-        Cerca(Vector3.one, Escala("menu_online_materials"));
-        Assert.True(Hay("roble") && Hay("pino") && Hay("lacado"));
-        Esperar(() => Obj("pino").transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite.texture.width == 2);
     }
 
     [Fact]
