@@ -15,7 +15,7 @@ public class Model3DLiveController : MonoBehaviour
     {
         foreach (Transform parte in GetComponentsInChildren<Transform>(true))
         {
-            Match m = Regex.Match(parte.name, "\\(([^)]+)\\)");
+            Match m = PergolaHibridaBuilder.tagRegex.Match(parte.name);
             if (m.Success && parte.CompareTag("Untagged")) parte.tag = m.Groups[1].Value;
         }
     }

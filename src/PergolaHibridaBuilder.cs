@@ -286,7 +286,7 @@ public class PergolaHibridaBuilder : MonoBehaviour
     private static readonly Vector3 TENSOR_ROT_EULER = new Vector3(0f, 0f, 180f);
     private static readonly string[] ORDEN_VIGA = new string[] { "S", "D", "D+S", "D+D", "D+D+S" };
     private static readonly float[] ROT_Y_SEGMENTO = new float[] { 0f, 90f, 180f, -90f };
-    private static readonly Regex tagRegex = new Regex("\\(([^)]+)\\)");
+    internal static readonly Regex tagRegex = new Regex("\\(([^)]+)\\)");
     private static readonly Regex scaleRegex = new Regex("\\[scale([XYZ])\\]");
     private static readonly string[] VIGAS_PERIMETRALES = new string[] { "viga_trasera", "viga_delantera", "viga_izquierda", "viga_derecha" };
     private static readonly string[] MARCO_PANEL_PIEZAS = new string[] { "MARCO", "GANCHO", "PESTAÑA", "PESTANA", "ESTRUCTURA" };

@@ -1215,7 +1215,7 @@ public class PergolaHibridaController : MonoBehaviour
     /// <summary>
     /// Tags compare without case or surrounding spaces, with underscores read as spaces.
     /// </summary>
-    static string NormVariante(string tag)
+    internal static string NormVariante(string tag)
     {
         if (string.IsNullOrEmpty(tag)) return "";
         return tag.Replace('_', ' ').Trim().ToLowerInvariant();

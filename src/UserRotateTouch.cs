@@ -297,7 +297,7 @@ public class UserRotateTouch : MonoBehaviour
         GameObject escena = GameObject.Find(nombreEscena);
         if (escena != null)
             foreach (Transform t in escena.GetComponentsInChildren<Transform>(true))
-                variantes.Add(t.tag.Replace('_', ' ').Trim().ToLowerInvariant());
+                variantes.Add(PergolaHibridaController.NormVariante(t.tag));
         for (int i = 0; i < VARIANTES_AGUAS.Length; i++)
         {
             GameObject boton = GameObject.Find(PergolaHibridaController.BOTONES_AGUAS[i]);
@@ -315,7 +315,7 @@ public class UserRotateTouch : MonoBehaviour
         if (escena == null) return;
         foreach (Transform t in escena.GetComponentsInChildren<Transform>(true))
         {
-            string v = t.tag.Replace('_', ' ').Trim().ToLowerInvariant();
+            string v = PergolaHibridaController.NormVariante(t.tag);
             if (System.Array.IndexOf(VARIANTES_AGUAS, v) >= 0) t.localScale = v == variante ? Vector3.one : Vector3.zero;
         }
     }
