@@ -72,9 +72,12 @@ public class CreatePath : MonoBehaviour
             return;
         }
 
-        // Ignores touches that land on UI so button taps don't move nodes.
+        // Ignores touches that land on UI so button taps don't move nodes; a drag that began on the
+        // UI moves none either.
         if (UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject())
         {
+            if (Input.GetMouseButtonDown(0))
+                currentNode = null;
             return;
         }
 
@@ -90,7 +93,7 @@ public class CreatePath : MonoBehaviour
         }
 
         // rotar
-        if (Input.GetMouseButton(0))
+        if (Input.GetMouseButton(0) && currentNode != null)
         {
             if (Singleton<CreatePathManager>.Instance.State == CreatePathState.Rot)
             {
@@ -166,7 +169,7 @@ public class CreatePath : MonoBehaviour
             dtt.CreateMeshAndUVs();
         }
 
-        if (Input.GetMouseButtonUp(0))
+        if (Input.GetMouseButtonUp(0) && currentNode != null)
         {
             MoveNode();
             BuildShape();
@@ -216,7 +219,7 @@ public class CreatePath : MonoBehaviour
         {
             if (i >= _lr.Count)
             {
-                if (currentNodeIndex < _lr.Count)
+                if (currentNodeIndex >= 0 && currentNodeIndex < _lr.Count)
                 {
                     i = currentNodeIndex;
                 }
@@ -342,11 +345,12 @@ public class CreatePath : MonoBehaviour
     }
 
     /// <summary>
-    /// Fewer than three points cannot form a polygon, so the previous mesh is kept.
+    /// Fewer than three points cannot form a polygon, so the previous mesh is kept. So it is in the
+    /// texture modes (rotation, scale), which move no node.
     /// </summary>
     public void BuildShape()
     {
-        if (_lr.Count < 3)
+        if (_lr.Count < 3 || Singleton<CreatePathManager>.Instance.State == CreatePathState.Rot || Singleton<CreatePathManager>.Instance.State == CreatePathState.Escala)
         {
             return;
         }
@@ -373,36 +377,8 @@ public class CreatePath : MonoBehaviour
 
                 double x = (double)p.x;
                 double y = (double)p.z;
-                // rotation.y here is the quaternion component, not degrees, and is used as
-                // radians. The quadrant-dependent factors below are applied to that raw value.
-                double angulo = SistemaReferencia.transform.rotation.y + SistemaReferencia.transform.rotation.y;
-
-                try
-                {
-                    if ((currentNode.transform.eulerAngles.y >= 0 && currentNode.transform.eulerAngles.y < 45) || (currentNode.transform.eulerAngles.y > 315))
-                    {
-                        angulo = ((SistemaReferencia.transform.rotation.y) * 2);
-                    }
-
-                    if (currentNode.transform.eulerAngles.y >= 45 && currentNode.transform.eulerAngles.y < 135)
-                    {
-                        angulo = ((SistemaReferencia.transform.rotation.y) * 2 + (SistemaReferencia.transform.rotation.y * 0.2f));
-                    }
-
-                    if (currentNode.transform.eulerAngles.y >= 135 && currentNode.transform.eulerAngles.y < 225)
-                    {
-                        angulo = ((-(SistemaReferencia.transform.rotation.y) * 2 - (SistemaReferencia.transform.rotation.y) - (SistemaReferencia.transform.rotation.y) * 0.29f));
-                    }
-
-                    if (currentNode.transform.eulerAngles.y >= 225 && currentNode.transform.eulerAngles.y < 315)
-                    {
-                        angulo = ((SistemaReferencia.transform.rotation.y) * 2 + ((SistemaReferencia.transform.rotation.y) * 0.27f));
-                    }
-                }
-                catch
-                {
-
-                }
+                // The reference frame's yaw, in radians.
+                double angulo = SistemaReferencia.transform.eulerAngles.y * Mathf.Deg2Rad;
 
 
                 double centerX = (double)SistemaReferencia.position.x;

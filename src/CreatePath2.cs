@@ -61,8 +61,12 @@ public class CreatePath2 : MonoBehaviour
         {
             return;
         }
-        // A click or drag on a UI element never moves a handle.
-        if (EventSystem.current.IsPointerOverGameObject()) return;
+        // A click or drag on a UI element never moves a handle, nor does a drag that began on one.
+        if (EventSystem.current.IsPointerOverGameObject())
+        {
+            if (Input.GetMouseButtonDown(0)) currentNode = null;
+            return;
+        }
 
         if (Input.GetMouseButtonDown(0))
             {
@@ -74,7 +78,7 @@ public class CreatePath2 : MonoBehaviour
           
 
             // Drag and Drop
-            if (Input.GetMouseButton(0)) 
+            if (Input.GetMouseButton(0) && currentNode != null)
             {
                 
                 if (Singleton<CreatePathManager2>.Instance.State == CreatePathState.MoveXY)
@@ -129,7 +133,7 @@ public class CreatePath2 : MonoBehaviour
 
             
 
-            if(Input.GetMouseButtonUp(0))
+            if(Input.GetMouseButtonUp(0) && currentNode != null)
             {
                 MoveNode();
                 BuildShape();
@@ -246,28 +250,8 @@ public class CreatePath2 : MonoBehaviour
                 double x = v.x - AddNodeCommand.x;
                 double z = v.z - AddNodeCommand.z;
                 
-                double angle = (SistemaReferencia.transform.rotation.y + SistemaReferencia.transform.rotation.y);
-
-                if (currentNode.transform.eulerAngles.y < 45 || currentNode.transform.eulerAngles.y > 315)
-                {
-                    angle = SistemaReferencia.transform.rotation.y * 2 ;
-                } 
-
-                
-                 if (currentNode.transform.eulerAngles.y >= 45 && currentNode.transform.eulerAngles.y < 135)
-                {
-                    angle = SistemaReferencia.transform.rotation.y * 2 + SistemaReferencia.transform.rotation.y * (float)0.2f;
-                }
-
-                if (currentNode.transform.eulerAngles.y >= 135 && currentNode.transform.eulerAngles.y < 225)
-                {
-                    angle = -SistemaReferencia.transform.rotation.y * 2 - SistemaReferencia.transform.rotation.y - SistemaReferencia.transform.rotation.y * (float)0.29f;
-                }
-
-                if (currentNode.transform.eulerAngles.y >= 225 && currentNode.transform.eulerAngles.y < 315) 
-                {
-                    angle = SistemaReferencia.transform.rotation.y * 2 + SistemaReferencia.transform.rotation.y*(float)0.27;
-                }
+                // The reference frame's yaw, in radians.
+                double angle = SistemaReferencia.transform.eulerAngles.y * Mathf.Deg2Rad;
 
                 // Standard 2D rotation by angle. With angle 0, (x, z) is unchanged.
                 double XPrime = x * Math.Cos(angle) - z * Math.Sin(angle);

@@ -38,9 +38,9 @@ public class CreatePathManager : Singleton<CreatePathManager> {
 
     CreatePath _cp;
     /// <summary>
-    /// Index of the last applied command in Commands.
+    /// Index of the last applied command in Commands; -1 when none is applied.
     /// </summary>
-    int _lastCommad;
+    int _lastCommad = -1;
 
     public void AddNode(CreatePath cp)
     {
@@ -55,9 +55,10 @@ public class CreatePathManager : Singleton<CreatePathManager> {
         _cp = cp;
         command.Execute();
 
+        // A new edit drops the undone commands after the index, so right after an edit Redo finds
+        // nothing beyond it and Undo never undoes them again.
+        Commands.RemoveRange(_lastCommad + 1, Commands.Count - _lastCommad - 1);
         Commands.Add(command);
-        // The index always moves to the newest command, so right after an edit Redo finds nothing
-        // beyond it.
         _lastCommad = Commands.Count - 1;
     }
 
@@ -70,6 +71,7 @@ public class CreatePathManager : Singleton<CreatePathManager> {
         _cp = cp;
         command.Execute();
 
+        Commands.RemoveRange(_lastCommad + 1, Commands.Count - _lastCommad - 1);
         Commands.Add(command);
         _lastCommad = Commands.Count - 1;
     }
@@ -83,6 +85,7 @@ public class CreatePathManager : Singleton<CreatePathManager> {
         _cp = cp;
         command.Execute();
 
+        Commands.RemoveRange(_lastCommad + 1, Commands.Count - _lastCommad - 1);
         Commands.Add(command);
         _lastCommad = Commands.Count - 1;
     }
@@ -96,6 +99,7 @@ public class CreatePathManager : Singleton<CreatePathManager> {
         _cp = cp;
         command.Execute();
 
+        Commands.RemoveRange(_lastCommad + 1, Commands.Count - _lastCommad - 1);
         Commands.Add(command);
         _lastCommad = Commands.Count - 1;
     }
@@ -110,17 +114,18 @@ public class CreatePathManager : Singleton<CreatePathManager> {
         _cp = cp;
         command.Execute();
 
+        Commands.RemoveRange(_lastCommad + 1, Commands.Count - _lastCommad - 1);
         Commands.Add(command);
         _lastCommad = Commands.Count - 1;
     }
 
     /// <summary>
-    /// Undo stops at index 0, so the first recorded command is never undone. With three commands,
-    /// Undo undoes 2, then 1, then stops. An empty list also leaves the index at 0.
+    /// With three commands, Undo undoes 2, then 1, then 0, then stops at -1. An empty list leaves
+    /// the index at -1.
     /// </summary>
     public void Undo()
     {
-        if (_lastCommad == 0)
+        if (_lastCommad < 0)
             return;
 
         if (_lastCommad >= 0)
@@ -128,8 +133,8 @@ public class CreatePathManager : Singleton<CreatePathManager> {
     }
 
     /// <summary>
-    /// Pre-increment applies the command after the current one. With three commands at index 0,
-    /// Redo applies 1 and then 2.
+    /// Pre-increment applies the command after the current one. With three commands at index -1,
+    /// Redo applies 0, 1 and then 2.
     /// </summary>
     public void Redo()
     {

@@ -38,9 +38,9 @@ public class CreatePathManager2 : Singleton<CreatePathManager2> {
 
     CreatePath _cp;
     /// <summary>
-    /// Index of the last applied command in Commands.
+    /// Index of the last applied command in Commands; -1 when none is applied.
     /// </summary>
-    int _lastCommad;
+    int _lastCommad = -1;
 
     public void AddNode(CreatePath cp)
     {
@@ -54,8 +54,10 @@ public class CreatePathManager2 : Singleton<CreatePathManager2> {
         _cp = cp;
         command.Execute();
 
+        // The undone commands after the index go, so right after an edit Redo finds nothing and
+        // Undo never undoes them again.
+        Commands.RemoveRange(_lastCommad + 1, Commands.Count - _lastCommad - 1);
         Commands.Add(command);
-        // Pointing at the newest command leaves nothing for Redo right after an edit.
         _lastCommad = Commands.Count - 1;
     }
 
@@ -68,6 +70,7 @@ public class CreatePathManager2 : Singleton<CreatePathManager2> {
         _cp = cp;
         command.Execute();
 
+        Commands.RemoveRange(_lastCommad + 1, Commands.Count - _lastCommad - 1);
         Commands.Add(command);
         _lastCommad = Commands.Count - 1;
     }
@@ -81,6 +84,7 @@ public class CreatePathManager2 : Singleton<CreatePathManager2> {
         _cp = cp;
         command.Execute();
 
+        Commands.RemoveRange(_lastCommad + 1, Commands.Count - _lastCommad - 1);
         Commands.Add(command);
         _lastCommad = Commands.Count - 1;
     }
@@ -94,6 +98,7 @@ public class CreatePathManager2 : Singleton<CreatePathManager2> {
         _cp = cp;
         command.Execute();
 
+        Commands.RemoveRange(_lastCommad + 1, Commands.Count - _lastCommad - 1);
         Commands.Add(command);
         _lastCommad = Commands.Count - 1;
     }
@@ -108,17 +113,17 @@ public class CreatePathManager2 : Singleton<CreatePathManager2> {
         _cp = cp;
         command.Execute();
 
+        Commands.RemoveRange(_lastCommad + 1, Commands.Count - _lastCommad - 1);
         Commands.Add(command);
         _lastCommad = Commands.Count - 1;
     }
 
     /// <summary>
-    /// Undo stops at index 0, so the first command is never undone. With three commands it undoes 2
-    /// and 1, then stops. An empty list also sits at 0.
+    /// With three commands Undo undoes 2, 1 and 0, then stops at -1. An empty list also sits at -1.
     /// </summary>
     public void Undo()
     {
-        if (_lastCommad == 0)
+        if (_lastCommad < 0)
             return;
 
         if (_lastCommad >= 0)
@@ -126,8 +131,8 @@ public class CreatePathManager2 : Singleton<CreatePathManager2> {
     }
 
     /// <summary>
-    /// Applies the command after the current one. From index 0 with three commands, Redo runs 1 and
-    /// then 2.
+    /// Applies the command after the current one. From index -1 with three commands, Redo runs 0, 1
+    /// and then 2.
     /// </summary>
     public void Redo()
     {

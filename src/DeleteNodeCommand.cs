@@ -6,6 +6,7 @@ public class DeleteNodeCommand : Command
     Vector3 position;
     GameObject handle;
     int currentNodeIndex;
+    bool borrado;
 
     /// <summary>
     /// Index and position are captured before deletion so that Undo can reinsert the node at the
@@ -23,6 +24,7 @@ public class DeleteNodeCommand : Command
         // Deletes only while two or more nodes exist, so at least one node always remains.
         if (_path._lr.Count >= 2)
         {
+            borrado = true;
             GameObject.Destroy(_path.CurrentNode());
             _path._lr.RemoveAt(_path.currentNodeIndex);
             _path.RelocateNodes();
@@ -46,8 +48,13 @@ public class DeleteNodeCommand : Command
         }
     }
 
+    /// <summary>
+    /// Redo and Undo do nothing when Execute deleted no node.
+    /// </summary>
     public void Redo()
     {
+        if (!borrado)
+            return;
         GameObject.Destroy(_path.CurrentNode());
         _path._lr.RemoveAt(_path.currentNodeIndex);
 
@@ -66,6 +73,8 @@ public class DeleteNodeCommand : Command
 
     public void Undo()
     {
+        if (!borrado)
+            return;
         handle = GameObject.Instantiate(_path.PathHandle,_path.transform);
         handle.transform.position = position;
 

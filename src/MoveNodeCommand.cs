@@ -6,6 +6,7 @@ public class MoveNodeCommand : Command
     CreatePath _path;
     Vector3 prevPos;
     Vector3 position;
+    int currentNodeIndex;
 
     /// <summary>
     /// Records the cursor as the new position and previusPos as the old one. Execute does nothing,
@@ -15,6 +16,7 @@ public class MoveNodeCommand : Command
     {
         _path = path;
         name = path.currentNodeIndex.ToString();
+        currentNodeIndex = path.currentNodeIndex;
         position = _path.cursorPosition;
         prevPos = path.previusPos;
     }
@@ -24,19 +26,19 @@ public class MoveNodeCommand : Command
     }
 
     /// <summary>
-    /// Redo and Undo act on the node selected at call time.
+    /// Redo and Undo act on the node that was moved, whichever is selected at call time.
     /// </summary>
     public void Redo()
     {
-        _path.CurrentNode().transform.position = position;
-        _path._lr[_path.currentNodeIndex] = position;
+        _path.transform.GetChild(currentNodeIndex).position = position;
+        _path._lr[currentNodeIndex] = position;
         _path.BuildShape();
     }
 
     public void Undo()
     {
-        _path.CurrentNode().transform.position = prevPos;
-        _path._lr[_path.currentNodeIndex] = prevPos;
+        _path.transform.GetChild(currentNodeIndex).position = prevPos;
+        _path._lr[currentNodeIndex] = prevPos;
            _path.BuildShape();
 
     }

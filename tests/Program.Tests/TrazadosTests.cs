@@ -65,18 +65,53 @@ public class TrazadosTests : Prueba
     }
 
     [Fact]
-    public void ElPrimerCambioNoSeDeshaceYTrasUnCambioNuevoNoHayQueRehacer()
+    public void CadaCambioSeDeshaceYUnCambioNuevoDescartaLosDeshechos()
     {
         Orden("click btn_piso", "click btn_mover_xz", "click btn_mover_xz", "click btn_mover_xz");
         CreatePath piso = Trazado("piso");
         Orden("click btn_deshacer", "click btn_deshacer", "click btn_deshacer");
-        Assert.Equal(new[] { Vector3.zero }, piso._lr);
-        Assert.Equal(1, piso.transform.childCount);
+        Assert.Empty(piso._lr); // también el primero
+        Assert.Equal(0, piso.transform.childCount);
         Orden("click btn_rehacer", "click btn_rehacer", "click btn_rehacer");
         Assert.Equal(3, piso._lr.Count);
         Orden("click btn_deshacer", "click btn_nodo_anterior", "click btn_rehacer");
         Assert.Equal(2, piso._lr.Count);
         Assert.Equal(0, piso.currentNodeIndex);
+        // El tercer nodo, deshecho antes de elegir otro, no vuelve a deshacerse.
+        Orden("click btn_deshacer", "click btn_deshacer", "click btn_deshacer");
+        Assert.Empty(piso._lr);
+    }
+
+    [Fact]
+    public void DeshacerYRehacerActuanSobreElNodoQueCambiaron()
+    {
+        // Con un solo nodo no se borra nada, y deshacerlo no añade otro.
+        Orden("click btn_piso", "click btn_mover_xz", "click btn_borrar_nodo", "click btn_deshacer");
+        CreatePath piso = Trazado("piso");
+        Assert.Single(piso._lr);
+        Assert.Equal(1, piso.transform.childCount);
+        Orden("click btn_mover_xz", "click btn_mover_xz", "click btn_mover_xz", "click btn_borrar_nodo");
+        Arrastrar(200, 0, 10); // el nodo 2, de (1, 0, 1) a (2, 0, 1)
+        // Rehacer el borrado deja elegido el nodo 0; rehacer el arrastre mueve otra vez el nodo 2.
+        Orden("click btn_deshacer", "click btn_deshacer", "click btn_rehacer", "click btn_rehacer");
+        Assert.Equal(0, piso.currentNodeIndex);
+        Assert.Equal(3, piso._lr.Count);
+        Cerca(Vector3.zero, piso._lr[0]);
+        Cerca(new Vector3(2, 0, 1), piso._lr[2]);
+        Cerca(new Vector3(2, 0, 1), piso.transform.GetChild(2).position);
+    }
+
+    [Fact]
+    public void ElSueloSeDibujaEnElMarcoDelMarcadorGirado()
+    {
+        Consola.Ejecutar("type solar_alto 2500");
+        Consola.Ejecutar("type solar_proyeccion 3000");
+        Orden("click btn_solar_crear", "click btn_solar_duplicar", "call Accionador UserRotateTouch.cambiarEstado 0", "click btn_solar_referencia");
+        Transform marca = Obj("sistema_referencia").transform;
+        Assert.Equal(90f, marca.eulerAngles.y, 3);
+        Orden("click btn_piso", "click btn_mover_xz", "click btn_mover_xz", "click btn_mover_xz");
+        CreatePath piso = Trazado("piso");
+        for (int i = 0; i < 3; i++) Cerca(marca.InverseTransformPoint(piso._lr[i]), Malla("piso").vertices[i]);
     }
 
     [Fact]
@@ -91,8 +126,8 @@ public class TrazadosTests : Prueba
         Arrastrar(-1000, 0, 5); // +0,1 por frame
         Assert.Equal(1.5f, dtt.topScale.x, 3);
         Cerca(new Vector3(0, 1.5f, 0), Malla("piso").uv[1]);
-        // En estos modos BuildShape no tiene puntos y Poly2Tri lanza: la malla se queda como estaba.
-        Assert.Contains(registro, l => l.Contains("fewer than 3 points"));
+        // En estos modos BuildShape no mueve nodos: la malla se queda como estaba.
+        Assert.DoesNotContain(registro, l => l.Contains("fewer than 3 points"));
         Assert.Equal(3, Malla("piso").vertices.Length);
     }
 
