@@ -130,6 +130,8 @@ public class AlembicController : MonoBehaviour
     public void StopAnimation()
     {
         isPlaying = false;
+        // Back at time zero, as at the start, so the next ToggleAnimation plays forward.
+        isReversed = true;
         flipBookMesh.CurrentTime = 0.0f;
         animationComponent.Stop();
         animationComponent[animationComponent.clip.name].time = 0;

@@ -169,6 +169,13 @@ public class ForcedPerspectiveSystem : MonoBehaviour
         Vector3 posAlt = rayAlt.GetPoint(distanciaProyeccion);
         Vector3 posProy = rayProy.GetPoint(distanciaProyeccion);
 
+        // Coinciding IZQ and DER, or CENTRO and ALT, leave no span to scale by, so nothing is applied.
+        if (posIzq == posDer || posCentro == posAlt)
+        {
+            Debug.LogError("Puntos coincidentes: no se puede calcular la escala");
+            return;
+        }
+
         calculatedPosition = posCentro;
 
         // OPTIMIZACIÓN DE ROTACIÓN PARA MEJAR LA PERSPECTIVA FORZADA
@@ -208,7 +215,7 @@ public class ForcedPerspectiveSystem : MonoBehaviour
         // Calcular escala basada en distancias
         float anchoReal = Vector3.Distance(posDer, posIzq);
         // Entered width over the world span between IZQ and DER. For example, 1 m + 1 m over a 0.8
-        // m span gives 2.5. Coinciding IZQ and DER give a zero span and an infinite scale.
+        // m span gives 2.5.
         float escalaAncho = (distanciaIzquierda + distanciaDerecha) / anchoReal;
 
         float altoReal = Vector3.Distance(posCentro, posAlt);

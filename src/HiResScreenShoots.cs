@@ -95,6 +95,8 @@ public class HiResScreenShoots : MonoBehaviour
         }
 
         GameObject[] botonesmenu = GameObject.FindGameObjectsWithTag ("menu");
+        // A menu closed by zero scale stays closed after the shot, so each one gets its own scale back.
+        Vector3[] escalasmenu = Array.ConvertAll(botonesmenu, b => b.transform.localScale);
         foreach (GameObject boton in botonesmenu) {
           boton.transform.localScale = new Vector3(0f, 0f, 0f);
         }
@@ -128,6 +130,7 @@ public class HiResScreenShoots : MonoBehaviour
           RenderTexture.active = null; 
           Destroy(rt);
           byte[] bytes = screenShot.EncodeToPNG();
+          Destroy(screenShot);
 
 
           string filename = ScreenShotName(resWidth, resHeight);
@@ -143,6 +146,7 @@ public class HiResScreenShoots : MonoBehaviour
           System.IO.File.WriteAllBytes(filename, bytes);
           Debug.Log(string.Format("Took screenshot to: {0}", filename));
           takeHiResShot = false;
+          nombreArchivo = "";
       
           // The saved-image message appears only in a built player, not in the editor.
           if (Application.isEditor==false) {
@@ -172,6 +176,10 @@ public class HiResScreenShoots : MonoBehaviour
 
         foreach (GameObject capa in capas) {
           capa.transform.localScale = new Vector3(1f, 1f, 1f);
+        }
+
+        for (int i = 0; i < botonesmenu.Length; i++) {
+          botonesmenu[i].transform.localScale = escalasmenu[i];
         }
 
         foreach (GameObject boton in GameObject.FindGameObjectsWithTag ("controles4")) {

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using Host;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.XR.ARFoundation;
@@ -73,11 +74,30 @@ public class RealidadTests : Prueba
             Assert.Equal(1152, png[20] << 24 | png[21] << 16 | png[22] << 8 | png[23]);
             Assert.Equal("Imagen guardada en la carpeta!", Obj("mensaje_text").GetComponent<Text>().text);
             Assert.Equal(Vector3.one, Obj("mensaje").transform.localScale);
-            foreach (string n in new[] { "btn_rotar", "btn_medir", "btn_capa1", "btn_controles4", "sistema_referencia", "logo" })
+            foreach (string n in new[] { "btn_rotar", "btn_medir", "btn_capa1", "btn_controles4", "sistema_referencia", "logo", "btn_menu" })
                 Assert.Equal(Vector3.one, Obj(n).transform.localScale);
+            // Un menú cerrado (etiqueta "menu", escala 0) sigue cerrado.
+            Assert.Equal(Vector3.zero, Obj("pnl_rejilla_hib").transform.localScale);
             Assert.Equal(Vector3.zero, Obj("Legal").transform.localScale);
             capturas.TakeHiResShot();
             Input.Tecla("k");
+            Frames(1);
+            Assert.Equal(2, Directory.GetFiles(Path.Combine(casa, "Desktop")).Length);
+        }
+        finally { Environment.SetEnvironmentVariable("HOME", antes); }
+    }
+
+    [Fact]
+    public void TrasUnaCapturaConNombreLaTeclaKNoLaPisa()
+    {
+        string casa = Path.Combine(datos, "casa"), antes = Environment.GetEnvironmentVariable("HOME");
+        Directory.CreateDirectory(Path.Combine(casa, "Desktop"));
+        Environment.SetEnvironmentVariable("HOME", casa);
+        try
+        {
+            Consola.Ejecutar("call \"Main Camera\" HiResScreenShoots.TakeHiResShotNoShare pergola");
+            Frames(1);
+            Consola.Ejecutar("key k");
             Frames(1);
             Assert.Equal(2, Directory.GetFiles(Path.Combine(casa, "Desktop")).Length);
         }
@@ -178,5 +198,9 @@ public class RealidadTests : Prueba
         ac.StopAnimation();
         Assert.Equal(0f, flip.CurrentTime);
         Assert.Equal(0f, ac.animationComponent["apertura"].time);
+        // Parada en el cero, el botón la vuelve a poner en marcha hacia delante.
+        Pulsar("btn_animacion");
+        Frames(30);
+        Assert.Equal(0.5f, flip.CurrentTime, 4);
     }
 }
