@@ -24,6 +24,19 @@ public class IdiomaTests : Prueba
         LanguageDictionary.SetLanguage(SystemLanguage.French);
         Assert.Equal(" SAUVER", LanguageDictionary.stringList["GUARDAR"]);
     }
+
+    [Fact]
+    public void FrancesYChinoDanACadaClaveSuPropiaTraduccion()
+    {
+        LanguageDictionary.SetLanguage(SystemLanguage.French);
+        Assert.Equal(" GRAND", LanguageDictionary.stringList["LARGO"]);
+        Assert.Equal(" MEUBLES AMAZONAS BAR", LanguageDictionary.stringList["MUEBLE AMAZONAS BAR"]);
+        LanguageDictionary.SetLanguage(SystemLanguage.Chinese);
+        Assert.Equal(" 亚克力", LanguageDictionary.stringList["ACRILIC"]);
+        Assert.Equal(" 阳台", LanguageDictionary.stringList["BALCÓN"]);
+        Assert.Equal(" 亚马逊家具吧台", LanguageDictionary.stringList["MUEBLE AMAZONAS BAR"]);
+        Assert.Equal(" 罗马方形伞", LanguageDictionary.stringList["SOMBRILLA ROMA CUADRADA"]);
+    }
 }
 
 public class IdiomaEspanolTests : Prueba
