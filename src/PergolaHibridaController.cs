@@ -558,10 +558,12 @@ public class PergolaHibridaController : MonoBehaviour
         
         
         
-        // Each call takes a new generation number. After every awaited section it is compared with
-        // _cubEscenaGen, so a newer roof choice started meanwhile stops this coroutine before it
-        // places more sections over the new roof.
+        // Each call takes a new generation number, and so does every clearing of the roof
+        // (EliminarCubiertaAnterior). After the wait for sections and every awaited section it is
+        // compared with _cubEscenaGen, so a newer roof choice made meanwhile stops this coroutine
+        // before it places more sections over the new roof.
         int gen = ++_cubEscenaGen;
+        _cubEscenaDesign = producto.Contains(productoPergostar);
         var builder = GetComponent<PergolaHibridaBuilder>();
         List<PergolaHibridaBuilder.SeccionHueco> secciones = builder.ObtenerSecciones(out bool medido);
         float esperaMax = Time.realtimeSinceStartup + 15f;
@@ -573,6 +575,7 @@ public class PergolaHibridaController : MonoBehaviour
             yield return null;
             secciones = builder.ObtenerSecciones(out medido);
         }
+        if (gen != _cubEscenaGen) yield break;
 
         bool transversal = builder.Modo == PergolaHibridaBuilder.PergoframeModo.DobleTransversal
                         || builder.Modo == PergolaHibridaBuilder.PergoframeModo.TripleTransversal
@@ -728,6 +731,7 @@ public class PergolaHibridaController : MonoBehaviour
                                 float? margenBandaY = null)
     {
         float timeout = Time.realtimeSinceStartup + 30f;
+        int gen = _cubEscenaGen;
         GameObject cubierta = null;
         var builderPre = GetComponent<PergolaHibridaBuilder>();
         while (Time.realtimeSinceStartup < timeout)
@@ -757,6 +761,24 @@ public class PergolaHibridaController : MonoBehaviour
         // Two extra frames let the freshly loaded scene settle before its scale is read.
         yield return null;
         yield return null;
+
+        // A roof choice made while this scene was downloading cleared it, so the late scene is
+        // removed instead of nested over the new choice. The hybrid layer comes back unless a newer
+        // scene load has already taken the active layer.
+        var urtPre = GetComponent<UserRotateTouch>();
+        if (gen != _cubEscenaGen)
+        {
+            Destroy(cubierta);
+            urtPre.LiberarCapaCubierta(capaCubierta);
+            if (urtPre.capaActiva == capaCubierta)
+            {
+                urtPre.SetProductoActivo(PRODUCT_ID);
+                urtPre.cambiarCapa(capaHibrida);
+            }
+            RestaurarReferencia(refScale);
+            if (onDone != null) onDone(false);
+            yield break;
+        }
 
         
         
@@ -1404,6 +1426,9 @@ public class PergolaHibridaController : MonoBehaviour
     
     void EliminarCubiertaAnterior(bool conservarVidrio = false, bool conservarEscenaDesign = false)
     {
+        // A roof scene still downloading is cleared too: the new generation keeps it from being
+        // nested. A design scene is kept by the same rule as the nested ones below.
+        if (!(conservarEscenaDesign && _cubEscenaDesign)) _cubEscenaGen++;
         var builder = GetComponent<PergolaHibridaBuilder>();
         if (builder != null && builder.PanelFijoActivo)
             builder.EliminarPanelFijo();
@@ -1675,6 +1700,7 @@ public class PergolaHibridaController : MonoBehaviour
     const string PREFIJO_CUBIERTA = "cubierta_escena_";
 
     int _cubEscenaGen;
+    bool _cubEscenaDesign;
 
     static int _cubiertaSeq = 0;
 

@@ -117,6 +117,21 @@ public class CubiertasTests : PruebaHibrida
     }
 
     [Fact]
+    public void UnaEscenaQueLlegaTrasCambiarLaCubiertaNoSeAnidaSalvoUnDesignConElVidrio()
+    {
+        Construir();
+        Pulsar("btn_cubierta_syvitro");
+        Pulsar("btn_cubierta_sin"); // antes de que llegue la escena
+        Esperar(() => Urt.capaActiva == "capa1");
+        Frames(2);
+        Assert.Empty(Cubiertas());
+        Assert.False(Hay("capa2"));
+        Pulsar("btn_cubierta_pergostar");
+        Pulsar("btn_cubierta_vidrio"); // el vidrio convive con el design aunque aún se descargue
+        Esperar(() => Cubiertas().Count == 1 && B.VidrioActivo);
+    }
+
+    [Fact]
     public void ConElPergoframeDivididoVaUnaEscenaPorSeccionGiradaSiEsTransversalYEnteraSiUnaEsEstrecha()
     {
         Construir("gazebo", "4", "2");
