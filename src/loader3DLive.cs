@@ -53,7 +53,7 @@ public class loader3DLive : MonoBehaviour
                     item.transform.GetChild(0).GetComponent<Text>().text = menu_item.nombre.ToUpper();
 
                     item.GetComponent<Button>().onClick.AddListener(() => { accionMenuDinamico(menu_item.accion, menu_item.ref1, menu_item.ref2, menu_item.ref3); });
-                    item.transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
+                    item.transform.rotation = Quaternion.identity;
                 }
             }
         }
@@ -274,7 +274,8 @@ public class loader3DLive : MonoBehaviour
             yield return www;
 
 
-            if (www.bytes != null)
+            // With no response there is no status line, and the fallback sprite is used.
+            if (www.bytes != null && www.responseHeaders.ContainsKey("STATUS"))
             {
 
                 // The file is written and the sprite replaced only on a 200 status. Otherwise the
@@ -340,9 +341,9 @@ public class loader3DLive : MonoBehaviour
             WWW www = new WWW(mat.image_url);
             yield return www;
 
-            if (www.bytes != null)
+            // Only a 200 response is cached, so a failed request is asked for again next time.
+            if (www.bytes != null && www.responseHeaders.ContainsKey("STATUS") && www.responseHeaders["STATUS"].Contains("200"))
             {
-                // Downloaded bytes are cached without a status check.
                 System.IO.File.WriteAllBytes(rutaTextura, www.bytes);
 
                 Debug.Log("Writing Success");
@@ -576,7 +577,7 @@ public class loader3DLive : MonoBehaviour
             if (www.bytes != null)
             {
 
-                if (www.responseHeaders["STATUS"].Contains("200"))
+                if (www.responseHeaders.ContainsKey("STATUS") && www.responseHeaders["STATUS"].Contains("200"))
                 {
                     // On the download path fileLength is still 0, so any non-empty 200 response is
                     // written.
@@ -586,6 +587,14 @@ public class loader3DLive : MonoBehaviour
                         Debug.Log("Writing Success");
                     }
                 }
+            }
+            // A failed download writes no file, so there is nothing to import: the loading panel
+            // is hidden and the current model stays.
+            if (!System.IO.File.Exists(filePath))
+            {
+                Debug.LogWarning("loader3DLive: no se pudo descargar " + url);
+                GameObject.Find("cargando_pnl").transform.localScale = new Vector3(0f, 0f, 0f);
+                yield break;
             }
         }
 

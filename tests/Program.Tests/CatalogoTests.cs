@@ -138,6 +138,17 @@ public class CatalogoTests : Prueba
     }
 
     [Fact]
+    public void UnModeloQueNoSeDescargaAvisaYQuitaElPanelDeCarga()
+    {
+        AbrirCategoria();
+        File.Delete(Path.Combine(web, "m", "caja.glb"));
+        Pulsar("71");
+        Esperar(() => Avisa("loader3DLive: no se pudo descargar https://assets.example/m/caja.glb"));
+        Cerca(Vector3.zero, Escala("cargando_pnl"));
+        Assert.False(Hay("capa1"));
+    }
+
+    [Fact]
     public void PulsarUnMaterialPoneSuTexturaEnLasPartesDeSuEtiqueta()
     {
         Pulsar("btn_materiales"); // sin modelo del catálogo en la capa activa: solo avisa
@@ -153,6 +164,22 @@ public class CatalogoTests : Prueba
         Assert.Equal(2, Obj("tapa (madera)").GetComponent<Renderer>().material.mainTexture.width);
         Assert.Null(Obj("aluminio").GetComponent<Renderer>().material.mainTexture);
         Assert.True(File.Exists(Path.Combine(datos, "roble_roble.png")));
+    }
+
+    [Fact]
+    public void UnaTexturaQueNoLlegaNoSeGuardaYSePideOtraVez()
+    {
+        CargarModelo();
+        Pulsar("btn_materiales");
+        string roble = Path.Combine(web, "m", "roble.png");
+        byte[] png = File.ReadAllBytes(roble);
+        File.Delete(roble);
+        Pulsar("roble"); // 404
+        Frames(30);
+        File.WriteAllBytes(roble, png);
+        Pulsar("roble");
+        Esperar(() => Obj("tapa (madera)").GetComponent<Renderer>().material.mainTexture != null);
+        Assert.Equal(2, Obj("tapa (madera)").GetComponent<Renderer>().material.mainTexture.width);
     }
 
     [Fact]
