@@ -2330,7 +2330,7 @@ public class PergolaHibridaBuilder : MonoBehaviour
             // Appending the current ticks makes every devMode request a distinct URL, so no HTTP
             // cache returns an old file.
             string descarga = recargar ? url + "?t=" + System.DateTime.Now.Ticks : url;
-            WWW www = new WWW(descarga);
+            using WWW www = new WWW(descarga);
             yield return www;
             // The file is written only on a 200 status. Any other response calls back with null
             // and leaves no cache file.
@@ -2355,7 +2355,7 @@ public class PergolaHibridaBuilder : MonoBehaviour
         if (!File.Exists(filePath))
         {
             string descarga = devMode ? url + "?t=" + System.DateTime.Now.Ticks : url;
-            WWW www = new WWW(descarga);
+            using WWW www = new WWW(descarga);
             yield return www;
             if (www.bytes != null && www.responseHeaders.ContainsKey("STATUS") && www.responseHeaders["STATUS"].Contains("200"))
                 File.WriteAllBytes(filePath, www.bytes);

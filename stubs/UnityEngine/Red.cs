@@ -10,7 +10,7 @@ using UnityEngine.Networking;
 
 namespace UnityEngine
 {
-    public partial class WWW : CustomYieldInstruction
+    public partial class WWW : CustomYieldInstruction, IDisposable
     {
         readonly Task<Red.Respuesta> tarea;
         Texture2D textura;
@@ -59,6 +59,9 @@ namespace UnityEngine
         }
 
         public static string UnEscapeURL(string s) { return WebUtility.UrlDecode(s); }
+
+        // Como en Unity, se suelta con using; aquí no retiene nada nativo.
+        public void Dispose() { }
     }
 }
 
