@@ -763,18 +763,11 @@ public class PergolaHibridaController : MonoBehaviour
         yield return null;
 
         // A roof choice made while this scene was downloading cleared it, so the late scene is
-        // removed instead of nested over the new choice. The hybrid layer comes back unless a newer
-        // scene load has already taken the active layer.
-        var urtPre = GetComponent<UserRotateTouch>();
+        // removed instead of nested over the new choice.
         if (gen != _cubEscenaGen)
         {
             Destroy(cubierta);
-            urtPre.LiberarCapaCubierta(capaCubierta);
-            if (urtPre.capaActiva == capaCubierta)
-            {
-                urtPre.SetProductoActivo(PRODUCT_ID);
-                urtPre.cambiarCapa(capaHibrida);
-            }
+            GetComponent<UserRotateTouch>().LiberarCapaCubierta(capaCubierta);
             RestaurarReferencia(refScale);
             if (onDone != null) onDone(false);
             yield break;
@@ -1427,9 +1420,19 @@ public class PergolaHibridaController : MonoBehaviour
     void EliminarCubiertaAnterior(bool conservarVidrio = false, bool conservarEscenaDesign = false)
     {
         // A roof scene still downloading is cleared too: the new generation keeps it from being
-        // nested. A design scene is kept by the same rule as the nested ones below.
-        if (!(conservarEscenaDesign && _cubEscenaDesign)) _cubEscenaGen++;
+        // nested, and the frame's layer is active again in place of the scene's. A design scene is
+        // kept by the same rule as the nested ones below.
         var builder = GetComponent<PergolaHibridaBuilder>();
+        var urtCapa = GetComponent<UserRotateTouch>();
+        if (!(conservarEscenaDesign && _cubEscenaDesign))
+        {
+            _cubEscenaGen++;
+            if (builder != null && builder.ModeloConstruido && urtCapa.CapaReservada(urtCapa.capaActiva))
+            {
+                urtCapa.SetProductoActivo(PRODUCT_ID);
+                urtCapa.cambiarCapa(builder.Root.root.name);
+            }
+        }
         if (builder != null && builder.PanelFijoActivo)
             builder.EliminarPanelFijo();
         if (builder != null && builder.VidrioActivo && !conservarVidrio)

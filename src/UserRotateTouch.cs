@@ -226,8 +226,9 @@ public class UserRotateTouch : MonoBehaviour
     {
         string archivo = producto.Replace(' ', '_');
         loader3DLive loader = GetComponent<loader3DLive>();
+        string nombreCapa = capaActiva; // la de esta cubierta, aunque se elija otra mientras se descarga
         yield return StartCoroutine(loader.loadModelFromUrl(urlCubiertas + archivo + ".glb", archivo));
-        GameObject capa = GameObject.Find(capaActiva);
+        GameObject capa = GameObject.Find(nombreCapa);
         if (capa == null || capa.transform.childCount == 0) yield break;
         Transform escena = capa.transform.GetChild(0);
         // El cargador importa sin animaciones: los clips legacy se leen del mismo archivo y van a la escena.
@@ -257,6 +258,9 @@ public class UserRotateTouch : MonoBehaviour
     {
         capasReservadas.Remove(capa);
     }
+
+    // Si la capa es la de una cubierta que aún se carga.
+    public bool CapaReservada(string capa) { return capasReservadas.Contains(capa); }
 
     public void RegistrarGalaxy(string capa)
     {

@@ -552,7 +552,9 @@ public class loader3DLive : MonoBehaviour
         GameObject.Find("menu_cat_online").transform.localScale = new Vector3(0f, 0f, 0f);
         menu_online_load.SetActive(false);
         GameObject.Find("cargando_pnl").transform.localScale = new Vector3(1f, 1f, 1f);
-
+        // The model goes to the layer active when it was asked for, even if another is chosen
+        // while it downloads.
+        string capa = mainController.capaActiva;
 
 
         string[] links = url.Split('/');
@@ -610,10 +612,10 @@ public class loader3DLive : MonoBehaviour
         mainController.cambiarEstado(18);
 
         gameObject.GetComponent<ButonColor>().CambiarColor("MOVER 3D");
-        // The previous model is looked up by the capaActiva name here, while the new wrapper still
+        // The previous model is looked up by the layer name here, while the new wrapper still
         // has its default name. It is renamed only after the old one is destroyed, so this lookup
         // can never return the new model.
-        GameObject oldModel = GameObject.Find(mainController.capaActiva);
+        GameObject oldModel = GameObject.Find(capa);
 
         MeshRenderer[] sprites = result.GetComponentsInChildren<MeshRenderer>();
 
@@ -635,7 +637,7 @@ public class loader3DLive : MonoBehaviour
         // The placed model survives scene loads.
         DontDestroyOnLoad(parent_realidad);
 
-        parent_realidad.name = mainController.capaActiva;
+        parent_realidad.name = capa;
 
         parent_realidad.transform.position = new Vector3(punto_partida.transform.position.x,
                                                            punto_partida.transform.position.y,

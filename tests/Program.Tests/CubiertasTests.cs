@@ -121,11 +121,19 @@ public class CubiertasTests : PruebaHibrida
     {
         Construir();
         Pulsar("btn_cubierta_syvitro");
-        Pulsar("btn_cubierta_sin"); // antes de que llegue la escena
-        Esperar(() => Urt.capaActiva == "capa1");
-        Frames(2);
+        Pulsar("btn_cubierta_galaxy"); // antes de que llegue la escena de la primera
+        Esperar(() => Escala("pnl_cubierta_modelos") == Vector3.one);
+        Frames(3);
+        Assert.Equal("syvitrogalaxy", Cubiertas()[0].GetChild(0).name);
+        Assert.Equal("capa1", Urt.capaActiva);
+        Assert.False(Hay("capa2") || Hay("capa3"));
+        Pulsar("btn_cubierta_syvitro");
+        Pulsar("btn_cubierta_sin");
+        Esperar(() => Escala("cargando_pnl") == Vector3.zero);
+        Frames(3);
         Assert.Empty(Cubiertas());
         Assert.False(Hay("capa2"));
+        Assert.Equal("capa1", Urt.capaActiva);
         Pulsar("btn_cubierta_pergostar");
         Pulsar("btn_cubierta_vidrio"); // el vidrio convive con el design aunque aún se descargue
         Esperar(() => Cubiertas().Count == 1 && B.VidrioActivo);
