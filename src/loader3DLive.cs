@@ -53,7 +53,7 @@ public class loader3DLive : MonoBehaviour
                     item.transform.GetChild(0).GetComponent<Text>().text = menu_item.nombre.ToUpper();
 
                     item.GetComponent<Button>().onClick.AddListener(() => { accionMenuDinamico(menu_item.accion, menu_item.ref1, menu_item.ref2, menu_item.ref3); });
-                    item.transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
+                    item.transform.rotation = Quaternion.identity;
                 }
             }
         }
@@ -274,7 +274,8 @@ public class loader3DLive : MonoBehaviour
             yield return www;
 
 
-            if (www.bytes != null)
+            // With no response there is no status line, and the fallback sprite is used.
+            if (www.bytes != null && www.responseHeaders.ContainsKey("STATUS"))
             {
 
                 // The file is written and the sprite replaced only on a 200 status. Otherwise the
@@ -340,9 +341,9 @@ public class loader3DLive : MonoBehaviour
             WWW www = new WWW(mat.image_url);
             yield return www;
 
-            if (www.bytes != null)
+            // Only a 200 response is cached, so a failed request is asked for again next time.
+            if (www.bytes != null && www.responseHeaders.ContainsKey("STATUS") && www.responseHeaders["STATUS"].Contains("200"))
             {
-                // Downloaded bytes are cached without a status check.
                 System.IO.File.WriteAllBytes(rutaTextura, www.bytes);
 
                 Debug.Log("Writing Success");
@@ -551,7 +552,9 @@ public class loader3DLive : MonoBehaviour
         GameObject.Find("menu_cat_online").transform.localScale = new Vector3(0f, 0f, 0f);
         menu_online_load.SetActive(false);
         GameObject.Find("cargando_pnl").transform.localScale = new Vector3(1f, 1f, 1f);
-
+        // The model goes to the layer active when it was asked for, even if another is chosen
+        // while it downloads.
+        string capa = mainController.capaActiva;
 
 
         string[] links = url.Split('/');
@@ -576,7 +579,7 @@ public class loader3DLive : MonoBehaviour
             if (www.bytes != null)
             {
 
-                if (www.responseHeaders["STATUS"].Contains("200"))
+                if (www.responseHeaders.ContainsKey("STATUS") && www.responseHeaders["STATUS"].Contains("200"))
                 {
                     // On the download path fileLength is still 0, so any non-empty 200 response is
                     // written.
@@ -586,6 +589,14 @@ public class loader3DLive : MonoBehaviour
                         Debug.Log("Writing Success");
                     }
                 }
+            }
+            // A failed download writes no file, so there is nothing to import: the loading panel
+            // is hidden and the current model stays.
+            if (!System.IO.File.Exists(filePath))
+            {
+                Debug.LogWarning("loader3DLive: no se pudo descargar " + url);
+                GameObject.Find("cargando_pnl").transform.localScale = new Vector3(0f, 0f, 0f);
+                yield break;
             }
         }
 
@@ -601,10 +612,10 @@ public class loader3DLive : MonoBehaviour
         mainController.cambiarEstado(18);
 
         gameObject.GetComponent<ButonColor>().CambiarColor("MOVER 3D");
-        // The previous model is looked up by the capaActiva name here, while the new wrapper still
+        // The previous model is looked up by the layer name here, while the new wrapper still
         // has its default name. It is renamed only after the old one is destroyed, so this lookup
         // can never return the new model.
-        GameObject oldModel = GameObject.Find(mainController.capaActiva);
+        GameObject oldModel = GameObject.Find(capa);
 
         MeshRenderer[] sprites = result.GetComponentsInChildren<MeshRenderer>();
 
@@ -626,7 +637,7 @@ public class loader3DLive : MonoBehaviour
         // The placed model survives scene loads.
         DontDestroyOnLoad(parent_realidad);
 
-        parent_realidad.name = mainController.capaActiva;
+        parent_realidad.name = capa;
 
         parent_realidad.transform.position = new Vector3(punto_partida.transform.position.x,
                                                            punto_partida.transform.position.y,
