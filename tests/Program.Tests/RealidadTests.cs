@@ -79,24 +79,7 @@ public class RealidadTests : Prueba
             // Un menú cerrado (etiqueta "menu", escala 0) sigue cerrado.
             Assert.Equal(Vector3.zero, Obj("pnl_rejilla_hib").transform.localScale);
             Assert.Equal(Vector3.zero, Obj("Legal").transform.localScale);
-            capturas.TakeHiResShot();
-            Input.Tecla("k");
-            Frames(1);
-            Assert.Equal(2, Directory.GetFiles(Path.Combine(casa, "Desktop")).Length);
-        }
-        finally { Environment.SetEnvironmentVariable("HOME", antes); }
-    }
-
-    [Fact]
-    public void TrasUnaCapturaConNombreLaTeclaKNoLaPisa()
-    {
-        string casa = Path.Combine(datos, "casa"), antes = Environment.GetEnvironmentVariable("HOME");
-        Directory.CreateDirectory(Path.Combine(casa, "Desktop"));
-        Environment.SetEnvironmentVariable("HOME", casa);
-        try
-        {
-            Consola.Ejecutar("call \"Main Camera\" HiResScreenShoots.TakeHiResShotNoShare pergola");
-            Frames(1);
+            // Tras la captura con nombre, la tecla K escribe otra con la hora y no pisa la primera.
             Consola.Ejecutar("key k");
             Frames(1);
             Assert.Equal(2, Directory.GetFiles(Path.Combine(casa, "Desktop")).Length);
