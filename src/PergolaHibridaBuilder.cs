@@ -240,8 +240,8 @@ public class PergolaHibridaBuilder : MonoBehaviour
     public Vector3 EscalaBase { get { Vector3 b = EscalaBaseReferencia(); return b != Vector3.zero ? b : _escalaBase; } }
     public static Vector3 EscalaBaseReferencia()
     {
-        GameObject rufas = GameObject.Find("punto_partida");
-        Transform t = rufas != null ? rufas.transform : null;
+        GameObject inicio = GameObject.Find("punto_partida");
+        Transform t = inicio != null ? inicio.transform : null;
         // Walks four levels up. If any level is missing the result is zero, and EscalaBase then
         // uses the scale saved at build time.
         for (int i = 0; i < 4 && t != null; i++) t = t.parent;
@@ -503,11 +503,11 @@ public class PergolaHibridaBuilder : MonoBehaviour
         {
             RestaurarHighlight(); mainController.postePlus = null; mainController.controlRotacion = 99; contadorPostesHibrida = 0; _bloque = null; return;
         }
-        List<Poste> g2 = ciclo[idx];
+        List<Poste> grupo = ciclo[idx];
         // A group counts as a block only when one of its posts has a portico.
-        _bloque = g2.Exists(p => p.porticoActivo) ? g2 : null;
-        AplicarHighlight(g2.ConvertAll(p => p.objeto));
-        mainController.postePlus = DuenoVisible(g2).objeto;
+        _bloque = grupo.Exists(p => p.porticoActivo) ? grupo : null;
+        AplicarHighlight(grupo.ConvertAll(p => p.objeto));
+        mainController.postePlus = DuenoVisible(grupo).objeto;
         contadorPostesHibrida = idx + 1;
         InicializarTrack();
         mainController.controlRotacion = 48;
@@ -526,8 +526,8 @@ public class PergolaHibridaBuilder : MonoBehaviour
         {
             // A block whose posts were all destroyed falls through to the single selection or to
             // all posts.
-            List<Poste> la = _bloque.FindAll(p => p != null && p.objeto != null);
-            if (la.Count > 0) return la;
+            List<Poste> vivos = _bloque.FindAll(p => p != null && p.objeto != null);
+            if (vivos.Count > 0) return vivos;
         }
         Poste sel = PosteSeleccionado();
         if (sel != null) { List<Poste> l = new List<Poste>(); l.Add(sel); return l; }
@@ -905,17 +905,17 @@ public class PergolaHibridaBuilder : MonoBehaviour
     // Borde X de la viga o fallback
     private float BordeXDeViga(string vigaNombre, int lado, float fallback)
     {
-        Transform s = _root != null ? _root.Find(vigaNombre) : null;
-        if (s == null) return fallback;
-        if (!BoundsLocalDeRoot(s.gameObject, out Vector3 mn, out Vector3 mx)) return fallback;
+        Transform viga = _root != null ? _root.Find(vigaNombre) : null;
+        if (viga == null) return fallback;
+        if (!BoundsLocalDeRoot(viga.gameObject, out Vector3 mn, out Vector3 mx)) return fallback;
         return lado >= 0 ? mx.x : mn.x;
     }
 
     // Canto inferior de la viga izquierda
     private float ApoyoTensorY()
     {
-        Transform s = _root != null ? _root.Find("viga_izquierda") : null;
-        if (s != null && BoundsLocalDeRoot(s.gameObject, out Vector3 mn, out _)) return mn.y;
+        Transform viga = _root != null ? _root.Find("viga_izquierda") : null;
+        if (viga != null && BoundsLocalDeRoot(viga.gameObject, out Vector3 mn, out _)) return mn.y;
         return _altura;
     }
 
@@ -1692,9 +1692,9 @@ public class PergolaHibridaBuilder : MonoBehaviour
     {
         if (_postefab == null)
         {
-            ModeloPoste mb = null; yield return StartCoroutine(ObtenerModeloPoste(UrlPosteActual, ModeloPosteNombre, m => mb = m));
-            if (mb == null) { Debug.LogError("PergolaHibrida: fallo la carga del poste"); yield break; }
-            _postefab = mb.fab;
+            ModeloPoste modelo = null; yield return StartCoroutine(ObtenerModeloPoste(UrlPosteActual, ModeloPosteNombre, m => modelo = m));
+            if (modelo == null) { Debug.LogError("PergolaHibrida: fallo la carga del poste"); yield break; }
+            _postefab = modelo.fab;
         }
         if (_root == null) yield break;  // el modelo se descartó durante la carga
         float t = TrackTPosteNuevo();
