@@ -763,7 +763,7 @@ public class PergolaHibridaBuilder : MonoBehaviour
         col.size = bCapa.size;
         col.center = capa.transform.InverseTransformPoint(bCapa.center);
         mainController.modeloObjeto = capa;
-        mainController.cambiarEstado(18);
+        mainController.cambiarEstado(CONTROLS.MOVER_3D);
         GetComponent<ButonColor>().CambiarColor("MOVER 3D");
 
         GameObject sombraFab = Resources.Load<GameObject>("sombra_prefab");
@@ -1728,7 +1728,6 @@ public class PergolaHibridaBuilder : MonoBehaviour
     // Posición en el track del poste nuevo: un paso desde el seleccionado hacia el centro de su segmento
     private float TrackTPosteNuevo()
     {
-        const float emp = 0.2f;
         Poste p = PosteSeleccionado();
         // With no selection the new post goes to the middle of the front segment: largo + proy +
         // largo/2.
@@ -1741,7 +1740,7 @@ public class PergolaHibridaBuilder : MonoBehaviour
         float dir = (t - lo <= hi - t) ? 1f : -1f;
         // The clamp keeps the new post on the same segment, even on segments shorter than the
         // step.
-        return Mathf.Clamp(t + dir * emp, lo, hi);
+        return Mathf.Clamp(t + dir * PASO_CREAR, lo, hi);
     }
 
     // Extremos del segmento del track que contiene t
