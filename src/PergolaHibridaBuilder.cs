@@ -1010,10 +1010,10 @@ public class PergolaHibridaBuilder : MonoBehaviour
         bool lat = EsLateral(p.posicion);
         // Lateral posts stand 0.2 outside the frame, so the lines used to find the nearest beam
         // move out too.
-        float dT = Mathf.Abs(r.z - (lat ? 0.2f : 0f));
-        float dD = Mathf.Abs(r.z - (lat ? -(_proyeccion + 0.2f) : -_proyeccion));
-        float dR = Mathf.Abs(r.x - (lat ? (halfX + 0.2f) : halfX));
-        float dL = Mathf.Abs(r.x - (lat ? -(halfX + 0.2f) : -halfX));
+        float dT = Mathf.Abs(r.z - (lat ? LATERAL_OFFSET : 0f));
+        float dD = Mathf.Abs(r.z - (lat ? -(_proyeccion + LATERAL_OFFSET) : -_proyeccion));
+        float dR = Mathf.Abs(r.x - (lat ? (halfX + LATERAL_OFFSET_X) : halfX));
+        float dL = Mathf.Abs(r.x - (lat ? -(halfX + LATERAL_OFFSET_X) : -halfX));
         float dMin = Mathf.Min(Mathf.Min(dT, dD), Mathf.Min(dR, dL));
         // On ties the order is back, front, right, left.
         if (dMin == dT) return 0;          // 0=trasera
@@ -1861,10 +1861,10 @@ public class PergolaHibridaBuilder : MonoBehaviour
         bool lat = EsLateral(posicion);
         // Lateral posts stand 0.2 outside each side (LATERAL_OFFSETS), so the reference lines move
         // out by the same amount.
-        float zT = lat ? 0.2f : 0f;
-        float xR = lat ? halfX + 0.2f : halfX;
-        float zD = lat ? -(_proyeccion + 0.2f) : -_proyeccion;
-        float xL = lat ? -(halfX + 0.2f) : -halfX;
+        float zT = lat ? LATERAL_OFFSET : 0f;
+        float xR = lat ? halfX + LATERAL_OFFSET_X : halfX;
+        float zD = lat ? -(_proyeccion + LATERAL_OFFSET) : -_proyeccion;
+        float xL = lat ? -(halfX + LATERAL_OFFSET_X) : -halfX;
         float dT = Mathf.Abs(pos.z - zT);
         float dR = Mathf.Abs(pos.x - xR);
         float dD = Mathf.Abs(pos.z - zD);
@@ -1932,10 +1932,10 @@ public class PergolaHibridaBuilder : MonoBehaviour
     {
         switch (seg)
         {
-            case 0: return new Vector3(0f, 0f, 0.2f);
-            case 1: return new Vector3(0.2f, 0f, 0f);
-            case 2: return new Vector3(0f, 0f, -0.2f);
-            default: return new Vector3(-0.2f, 0f, 0f);
+            case 0: return new Vector3(0f, 0f, LATERAL_OFFSET);
+            case 1: return new Vector3(LATERAL_OFFSET_X, 0f, 0f);
+            case 2: return new Vector3(0f, 0f, -LATERAL_OFFSET);
+            default: return new Vector3(-LATERAL_OFFSET_X, 0f, 0f);
         }
     }
 
