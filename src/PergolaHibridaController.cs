@@ -67,18 +67,18 @@ public class PergolaHibridaController : MonoBehaviour
 
         if (!double.TryParse(texto.Trim().Replace(',', '.'),
                 System.Globalization.NumberStyles.Float,
-                System.Globalization.CultureInfo.InvariantCulture, out double cm))
+                System.Globalization.CultureInfo.InvariantCulture, out double valor))
         {
             Debug.LogWarning("PergolaHibrida: " + nombreCampo + " = \"" + texto + "\" no es un número — " +
                              string.Format("se usa el slider ({0:0.###} m)", slider.value));
             return slider.value;
         }
 
-        if (cm > 100) cm /= 1000.0; 
-        float metros = Mathf.Clamp((float)cm, slider.minValue, slider.maxValue);
+        if (valor > 100) valor /= 1000.0; 
+        float metros = Mathf.Clamp((float)valor, slider.minValue, slider.maxValue);
         // Logged only when clamping changed the value by more than 1 mm.
-        if (Mathf.Abs(metros - (float)cm) > 0.001f)
-            Debug.Log(string.Format("PergolaHibrida: {0} digitado {1:0.###} m fuera del ", nombreCampo, cm) +
+        if (Mathf.Abs(metros - (float)valor) > 0.001f)
+            Debug.Log(string.Format("PergolaHibrida: {0} digitado {1:0.###} m fuera del ", nombreCampo, valor) +
                       string.Format("rango [{0:0.##}, {1:0.##}] — se construye a {2:0.###} m",
                       slider.minValue, slider.maxValue, metros));
         return metros;
@@ -924,14 +924,14 @@ public class PergolaHibridaController : MonoBehaviour
         
         float? bandaMinY = MedirBandaMinY(cubierta);
 
-        float? vigaMaxY = null;
+        float? vigaMinY = null;
         Transform vigaT = root.Find("viga_trasera");
         if (vigaT != null &&
             builder.BoundsLocalDeRoot(vigaT.gameObject, out Vector3 vMin, out Vector3 vMax,
                                       soloVisibles: true))
-            vigaMaxY = vMin.y;     
+            vigaMinY = vMin.y;     
 
-        if (bandaMinY == null || vigaMaxY == null)
+        if (bandaMinY == null || vigaMinY == null)
         {
             Debug.LogWarning("PergolaHibrida: no se pudo medir banda/viga — se conserva el factor Y calibrado");
             return;
@@ -946,7 +946,7 @@ public class PergolaHibridaController : MonoBehaviour
         float margen = margenBandaY ?? (EsCubiertaArqueada(cubierta) ? pergostarMargenBandaYArqueado : pergostarMargenBandaY);
         float cubOriginY = root.InverseTransformPoint(cubierta.transform.position).y;
         float bandaAlturaOriginal = bandaMinY.Value - cubOriginY;
-        float objetivoBanda = vigaMaxY.Value + margen - cubOriginY;
+        float objetivoBanda = vigaMinY.Value + margen - cubOriginY;
         if (bandaAlturaOriginal < 0.05f)
         {
             Debug.LogWarning("PergolaHibrida: altura de banda degenerada (" +
@@ -958,7 +958,7 @@ public class PergolaHibridaController : MonoBehaviour
         s.y *= objetivoBanda / bandaAlturaOriginal;
         cubierta.transform.localScale = s;
         Debug.Log(string.Format("PergolaHibrida: banda alineada a viga (local root) — banda.min={0:F4}, ",
-                  bandaMinY.Value) + string.Format("viga.min={0:F4}, scaleY={1:F5}", vigaMaxY.Value, s.y));
+                  bandaMinY.Value) + string.Format("viga.min={0:F4}, scaleY={1:F5}", vigaMinY.Value, s.y));
     }
 
     /// <summary>
