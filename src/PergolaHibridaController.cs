@@ -647,9 +647,9 @@ public class PergolaHibridaController : MonoBehaviour
             // the side edge the rotation turns toward, which is xMax for a positive angle.
             // offsetLocal is rotated with the scene so it keeps its meaning in the scene's own
             // axes.
-            Vector3 pc = rot90 ? new Vector3(rotY > 0f ? sec.xMax : sec.xMin, 0f, sec.CZ)
+            Vector3 ancla = rot90 ? new Vector3(rotY > 0f ? sec.xMax : sec.xMin, 0f, sec.CZ)
                                : new Vector3(sec.CX, 0f, sec.zMax);
-            Vector3 pos = Quaternion.Euler(0f, rotY, 0f) * offsetLocal + pc;
+            Vector3 pos = Quaternion.Euler(0f, rotY, 0f) * offsetLocal + ancla;
             bool exito = false;
             urt.CargarCubiertaHibrida(producto, LargoEscena(rot90 ? sec.Prof : sec.Ancho, largoMaxEscena),
                                       rot90 ? sec.Ancho : sec.Prof, builder.AlturaTotalMarco);
@@ -2082,8 +2082,8 @@ public class PergolaHibridaController : MonoBehaviour
         bool lon = (vMax.z - vMin.z) >= (vMax.x - vMin.x);
         Vector3 dir = lon ? Vector3.right : Vector3.forward;
         float span = lon ? (bMax.x - bMin.x) : (bMax.z - bMin.z);
-        float baCenter = lon ? (bMin.x + bMax.x) * 0.5f : (bMin.z + bMax.z) * 0.5f;
-        float cardinal = lon ? (vMin.x + vMax.x) * 0.5f : (vMin.z + vMax.z) * 0.5f;
+        float bandaCentro = lon ? (bMin.x + bMax.x) * 0.5f : (bMin.z + bMax.z) * 0.5f;
+        float vigaCentro = lon ? (vMin.x + vMax.x) * 0.5f : (vMin.z + vMax.z) * 0.5f;
         if (span < 0.5f) return;
 
         n = Mathf.Clamp(n, 1, VigasIntermediasMax);
@@ -2092,12 +2092,12 @@ public class PergolaHibridaController : MonoBehaviour
         var posTarget = new float[n];
         // Targets split the span into n+1 equal gaps. Example: span 6, centre 0, n = 3 gives −1.5,
         // 0, 1.5; n = 1 puts the single beam at the centre.
-        for (int k = 0; k < n; k++) posTarget[k] = baCenter + span * ((k + 1f) / (n + 1f) - 0.5f);
+        for (int k = 0; k < n; k++) posTarget[k] = bandaCentro + span * ((k + 1f) / (n + 1f) - 0.5f);
 
         
         int idx0 = 0;
         for (int k = 1; k < n; k++)
-            if (Mathf.Abs(posTarget[k] - cardinal) < Mathf.Abs(posTarget[idx0] - cardinal)) idx0 = k;
+            if (Mathf.Abs(posTarget[k] - vigaCentro) < Mathf.Abs(posTarget[idx0] - vigaCentro)) idx0 = k;
 
         
         var vigas = new Transform[n];
@@ -2115,14 +2115,14 @@ public class PergolaHibridaController : MonoBehaviour
         
         for (int k = 0; k < n; k++)
         {
-            float delta = posTarget[k] - cardinal;
+            float delta = posTarget[k] - vigaCentro;
             // The offset is expressed in frame-root space and converted into each beam's parent
             // space, so the move is correct whatever the scene's rotation and scale.
             vigas[k].localPosition += vigas[k].parent.InverseTransformVector(marco.TransformVector(dir * delta));
         }
         Debug.Log(string.Format("PergolaHibrida: vigas intermedias de {0} → {1} ",
                   capa.name, n) + string.Format("(eje {0}, span {1:F3} m, centro {2:F3})",
-                  lon ? "X" : "Z", span, baCenter));
+                  lon ? "X" : "Z", span, bandaCentro));
     }
 
     
