@@ -1502,10 +1502,9 @@ public class PergolaHibridaController : MonoBehaviour
     {
         GameObject boton = GameObject.Find("btn_cerramientos");
         if (boton == null) return;
-        string nombre;
         // Shown only for a single nested roof whose scene name matches the enclosure list.
         // Per-section roofs therefore never show it.
-        bool tiene = CubiertaConCerramientos(out nombre) && CubiertasAnidadas().Count == 1;
+        bool tiene = CubiertaConCerramientos(out _) && CubiertasAnidadas().Count == 1;
         boton.transform.localScale = tiene ? Vector3.one : Vector3.zero;
     }
 
