@@ -67,18 +67,18 @@ public class PergolaHibridaController : MonoBehaviour
 
         if (!double.TryParse(texto.Trim().Replace(',', '.'),
                 System.Globalization.NumberStyles.Float,
-                System.Globalization.CultureInfo.InvariantCulture, out double cm))
+                System.Globalization.CultureInfo.InvariantCulture, out double valor))
         {
             Debug.LogWarning("PergolaHibrida: " + nombreCampo + " = \"" + texto + "\" no es un número — " +
                              string.Format("se usa el slider ({0:0.###} m)", slider.value));
             return slider.value;
         }
 
-        if (cm > 100) cm /= 1000.0; 
-        float metros = Mathf.Clamp((float)cm, slider.minValue, slider.maxValue);
+        if (valor > 100) valor /= 1000.0; 
+        float metros = Mathf.Clamp((float)valor, slider.minValue, slider.maxValue);
         // Logged only when clamping changed the value by more than 1 mm.
-        if (Mathf.Abs(metros - (float)cm) > 0.001f)
-            Debug.Log(string.Format("PergolaHibrida: {0} digitado {1:0.###} m fuera del ", nombreCampo, cm) +
+        if (Mathf.Abs(metros - (float)valor) > 0.001f)
+            Debug.Log(string.Format("PergolaHibrida: {0} digitado {1:0.###} m fuera del ", nombreCampo, valor) +
                       string.Format("rango [{0:0.##}, {1:0.##}] — se construye a {2:0.###} m",
                       slider.minValue, slider.maxValue, metros));
         return metros;
@@ -647,9 +647,9 @@ public class PergolaHibridaController : MonoBehaviour
             // the side edge the rotation turns toward, which is xMax for a positive angle.
             // offsetLocal is rotated with the scene so it keeps its meaning in the scene's own
             // axes.
-            Vector3 pc = rot90 ? new Vector3(rotY > 0f ? sec.xMax : sec.xMin, 0f, sec.CZ)
+            Vector3 ancla = rot90 ? new Vector3(rotY > 0f ? sec.xMax : sec.xMin, 0f, sec.CZ)
                                : new Vector3(sec.CX, 0f, sec.zMax);
-            Vector3 pos = Quaternion.Euler(0f, rotY, 0f) * offsetLocal + pc;
+            Vector3 pos = Quaternion.Euler(0f, rotY, 0f) * offsetLocal + ancla;
             bool exito = false;
             urt.CargarCubiertaHibrida(producto, LargoEscena(rot90 ? sec.Prof : sec.Ancho, largoMaxEscena),
                                       rot90 ? sec.Ancho : sec.Prof, builder.AlturaTotalMarco);
@@ -924,14 +924,14 @@ public class PergolaHibridaController : MonoBehaviour
         
         float? bandaMinY = MedirBandaMinY(cubierta);
 
-        float? vigaMaxY = null;
+        float? vigaMinY = null;
         Transform vigaT = root.Find("viga_trasera");
         if (vigaT != null &&
             builder.BoundsLocalDeRoot(vigaT.gameObject, out Vector3 vMin, out Vector3 vMax,
                                       soloVisibles: true))
-            vigaMaxY = vMin.y;     
+            vigaMinY = vMin.y;     
 
-        if (bandaMinY == null || vigaMaxY == null)
+        if (bandaMinY == null || vigaMinY == null)
         {
             Debug.LogWarning("PergolaHibrida: no se pudo medir banda/viga — se conserva el factor Y calibrado");
             return;
@@ -946,7 +946,7 @@ public class PergolaHibridaController : MonoBehaviour
         float margen = margenBandaY ?? (EsCubiertaArqueada(cubierta) ? pergostarMargenBandaYArqueado : pergostarMargenBandaY);
         float cubOriginY = root.InverseTransformPoint(cubierta.transform.position).y;
         float bandaAlturaOriginal = bandaMinY.Value - cubOriginY;
-        float objetivoBanda = vigaMaxY.Value + margen - cubOriginY;
+        float objetivoBanda = vigaMinY.Value + margen - cubOriginY;
         if (bandaAlturaOriginal < 0.05f)
         {
             Debug.LogWarning("PergolaHibrida: altura de banda degenerada (" +
@@ -958,7 +958,7 @@ public class PergolaHibridaController : MonoBehaviour
         s.y *= objetivoBanda / bandaAlturaOriginal;
         cubierta.transform.localScale = s;
         Debug.Log(string.Format("PergolaHibrida: banda alineada a viga (local root) — banda.min={0:F4}, ",
-                  bandaMinY.Value) + string.Format("viga.min={0:F4}, scaleY={1:F5}", vigaMaxY.Value, s.y));
+                  bandaMinY.Value) + string.Format("viga.min={0:F4}, scaleY={1:F5}", vigaMinY.Value, s.y));
     }
 
     /// <summary>
@@ -1502,10 +1502,9 @@ public class PergolaHibridaController : MonoBehaviour
     {
         GameObject boton = GameObject.Find("btn_cerramientos");
         if (boton == null) return;
-        string nombre;
         // Shown only for a single nested roof whose scene name matches the enclosure list.
         // Per-section roofs therefore never show it.
-        bool tiene = CubiertaConCerramientos(out nombre) && CubiertasAnidadas().Count == 1;
+        bool tiene = CubiertaConCerramientos(out _) && CubiertasAnidadas().Count == 1;
         boton.transform.localScale = tiene ? Vector3.one : Vector3.zero;
     }
 
@@ -2082,8 +2081,8 @@ public class PergolaHibridaController : MonoBehaviour
         bool lon = (vMax.z - vMin.z) >= (vMax.x - vMin.x);
         Vector3 dir = lon ? Vector3.right : Vector3.forward;
         float span = lon ? (bMax.x - bMin.x) : (bMax.z - bMin.z);
-        float baCenter = lon ? (bMin.x + bMax.x) * 0.5f : (bMin.z + bMax.z) * 0.5f;
-        float cardinal = lon ? (vMin.x + vMax.x) * 0.5f : (vMin.z + vMax.z) * 0.5f;
+        float bandaCentro = lon ? (bMin.x + bMax.x) * 0.5f : (bMin.z + bMax.z) * 0.5f;
+        float vigaCentro = lon ? (vMin.x + vMax.x) * 0.5f : (vMin.z + vMax.z) * 0.5f;
         if (span < 0.5f) return;
 
         n = Mathf.Clamp(n, 1, VigasIntermediasMax);
@@ -2092,12 +2091,12 @@ public class PergolaHibridaController : MonoBehaviour
         var posTarget = new float[n];
         // Targets split the span into n+1 equal gaps. Example: span 6, centre 0, n = 3 gives −1.5,
         // 0, 1.5; n = 1 puts the single beam at the centre.
-        for (int k = 0; k < n; k++) posTarget[k] = baCenter + span * ((k + 1f) / (n + 1f) - 0.5f);
+        for (int k = 0; k < n; k++) posTarget[k] = bandaCentro + span * ((k + 1f) / (n + 1f) - 0.5f);
 
         
         int idx0 = 0;
         for (int k = 1; k < n; k++)
-            if (Mathf.Abs(posTarget[k] - cardinal) < Mathf.Abs(posTarget[idx0] - cardinal)) idx0 = k;
+            if (Mathf.Abs(posTarget[k] - vigaCentro) < Mathf.Abs(posTarget[idx0] - vigaCentro)) idx0 = k;
 
         
         var vigas = new Transform[n];
@@ -2115,14 +2114,14 @@ public class PergolaHibridaController : MonoBehaviour
         
         for (int k = 0; k < n; k++)
         {
-            float delta = posTarget[k] - cardinal;
+            float delta = posTarget[k] - vigaCentro;
             // The offset is expressed in frame-root space and converted into each beam's parent
             // space, so the move is correct whatever the scene's rotation and scale.
             vigas[k].localPosition += vigas[k].parent.InverseTransformVector(marco.TransformVector(dir * delta));
         }
         Debug.Log(string.Format("PergolaHibrida: vigas intermedias de {0} → {1} ",
                   capa.name, n) + string.Format("(eje {0}, span {1:F3} m, centro {2:F3})",
-                  lon ? "X" : "Z", span, baCenter));
+                  lon ? "X" : "Z", span, bandaCentro));
     }
 
     
