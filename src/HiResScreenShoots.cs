@@ -65,7 +65,7 @@ public class HiResScreenShoots : MonoBehaviour
         takeHiResShot |= Input.GetKeyDown("k");
         if (takeHiResShot)
         {
-        GameObject compartir = GameObject.Find("logo");
+        GameObject logo = GameObject.Find("logo");
         GameObject aldelixAnim = GameObject.Find("aldelix_animado");
         GameObject Legal = GameObject.Find("Legal");
 
@@ -76,11 +76,11 @@ public class HiResScreenShoots : MonoBehaviour
           // Objects are hidden by scaling to zero rather than being deactivated. GameObject.Find
           // skips inactive objects, and later Find calls here must still reach them. Each named
           // object must exist, or the access throws.
-          compartir.transform.localScale = new Vector3(0f, 0f, 0f);
+          logo.transform.localScale = new Vector3(0f, 0f, 0f);
         }
         
-        GameObject mensaje_compartido = GameObject.Find("sistema_referencia");
-        mensaje_compartido.transform.localScale = new Vector3(0f, 0f, 0f);
+        GameObject sistemaReferencia = GameObject.Find("sistema_referencia");
+        sistemaReferencia.transform.localScale = new Vector3(0f, 0f, 0f);
 
 
         GameObject[] capas = GameObject.FindGameObjectsWithTag ("capa");
@@ -150,10 +150,10 @@ public class HiResScreenShoots : MonoBehaviour
       
           // The saved-image message appears only in a built player, not in the editor.
           if (Application.isEditor==false) {
-          GameObject error_message = GameObject.Find("mensaje_text");
-          error_message.GetComponent<Text>().text = "Imagen guardada en la carpeta!";
-          GameObject mensajeerror = GameObject.Find("mensaje");
-          mensajeerror.gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+          GameObject mensajeTexto = GameObject.Find("mensaje_text");
+          mensajeTexto.GetComponent<Text>().text = "Imagen guardada en la carpeta!";
+          GameObject mensaje = GameObject.Find("mensaje");
+          mensaje.transform.localScale = new Vector3(1f, 1f, 1f);
           
           }
 
@@ -161,8 +161,8 @@ public class HiResScreenShoots : MonoBehaviour
         GameObject Legal2 = GameObject.Find("Legal");
         Legal2.transform.localScale = new Vector3(0f, 0f, 0f);
 
-        GameObject mensaje_compartido2 = GameObject.Find("sistema_referencia");
-        mensaje_compartido2.transform.localScale = new Vector3(1f, 1f, 1f);
+        GameObject sistemaReferencia2 = GameObject.Find("sistema_referencia");
+        sistemaReferencia2.transform.localScale = new Vector3(1f, 1f, 1f);
 
 
         foreach (GameObject boton in botonescontroles) {
@@ -187,7 +187,7 @@ public class HiResScreenShoots : MonoBehaviour
         }
 
         if (borrarTodo == true) {
-          compartir.transform.localScale = new Vector3(1f, 1f, 1f);
+          logo.transform.localScale = new Vector3(1f, 1f, 1f);
           borrarTodo = false;
         }
 
