@@ -203,10 +203,10 @@ public class ForcedPerspectiveSystem : MonoBehaviour
         }
 
         // Crear rotación base
-        Quaternion bestRotation = Quaternion.LookRotation(objectForward, objectUp);
+        Quaternion baseRotation = Quaternion.LookRotation(objectForward, objectUp);
 
         // OPTIMIZAR ROTACIÓN con búsqueda local
-        Quaternion optimizedRotation = OptimizeRotation(bestRotation,
+        Quaternion optimizedRotation = OptimizeRotation(baseRotation,
             posCentro, posIzq, posDer, posAlt, posProy);
 
         // eulerAngles gives 0 to 360, so a -5° yaw is reported as 355.
@@ -237,7 +237,7 @@ public class ForcedPerspectiveSystem : MonoBehaviour
 
         Debug.Log("Perspectiva optimizada:");
         Debug.Log($"Posición: {calculatedPosition}");
-        Debug.Log($"Rotación base: {bestRotation.eulerAngles}");
+        Debug.Log($"Rotación base: {baseRotation.eulerAngles}");
         Debug.Log($"Rotación optimizada: {calculatedRotation}");
         Debug.Log($"Escala: {calculatedScale}");
     }
