@@ -101,10 +101,9 @@ public class ArLocator : MonoBehaviour
 
     private void UpdatePlacementPose()
     {
-        var center = new Vector3();
         // Viewport (0.5, 0.2) is centred horizontally, 20% up from the bottom: (540, 384) on a
         // 1080x1920 screen.
-        center = Camera.current.ViewportToScreenPoint(new Vector3(0.5f, 0.2f));
+        var center = Camera.current.ViewportToScreenPoint(new Vector3(0.5f, 0.2f));
         var hits = new System.Collections.Generic.List<ARRaycastHit>();
         aRRaycastManager.Raycast(center, hits, UnityEngine.XR.ARSubsystems.TrackableType.Planes);
         placementPoseIsValid = (hits.Count > 0) ? true : false;
