@@ -151,8 +151,6 @@ public class loader3DLive : MonoBehaviour
         // lines below run one frame later whatever the response is.
         yield return null;
 
-        List<string> name_products = new List<string>();
-
         Debug.Log(categoria);
         GameObject.Find("menu_cat_online").transform.localScale = new Vector3(0f, 0f, 0f);
     }
@@ -189,7 +187,7 @@ public class loader3DLive : MonoBehaviour
         foreach (Elemento3d modelo in temp_product_list.items)
         {
 
-            if (!main_product_list.items.Contains(modelo)) //NUEVOS
+            if (!main_product_list.items.Contains(modelo))
             {
                 Debug.Log(modelo.nombre);
                 // Only entries whose asset link contains ".glb" (case-sensitive) get a button.
@@ -246,8 +244,7 @@ public class loader3DLive : MonoBehaviour
             // The 1x1 size is temporary; LoadImage resizes the texture to the image.
             var texture = new Texture2D(1, 1);
             texture.LoadImage(bytes);
-            Sprite mySprite = Sprite.Create(texture, new Rect(0.0f, 0.0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-            return mySprite;
+            return Sprite.Create(texture, new Rect(0.0f, 0.0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         }
         return null;
     }
@@ -609,7 +606,7 @@ public class loader3DLive : MonoBehaviour
         Debug.Log("Finished importing " + result.name);
         GameObject punto_partida = GameObject.Find("punto_partida");
 
-        mainController.cambiarEstado(18);
+        mainController.cambiarEstado(CONTROLS.MOVER_3D);
 
         gameObject.GetComponent<ButonColor>().CambiarColor("MOVER 3D");
         // The previous model is looked up by the layer name here, while the new wrapper still
