@@ -364,29 +364,29 @@ public class loader3DLive : MonoBehaviour
             Destroy(obj);
         }
 
-        foreach (Material_Item producto in mcontroller.modelo.materiales)
+        foreach (Material_Item material in mcontroller.modelo.materiales)
         {
             // Contains("") is always true, so the `filter == ""` branch is what shows every
             // material. A non-empty filter such as "madera" keeps only materials whose tag does
             // not contain it.
-            if (!producto.tag.Contains(filter) || filter == "")
+            if (!material.tag.Contains(filter) || filter == "")
             {
 
                 var item = Instantiate(menuMaterialButton, menuMaterialButton.transform.parent);
-                item.name = producto.id;
+                item.name = material.id;
                 item.SetActive(true);
                 item.tag = "borrar";
-                item.GetComponentInChildren<Text>().text = producto.nombre.ToUpper();
-                item.transform.GetChild(1).GetComponent<Text>().text = producto.nombre.ToUpper();
+                item.GetComponentInChildren<Text>().text = material.nombre.ToUpper();
+                item.transform.GetChild(1).GetComponent<Text>().text = material.nombre.ToUpper();
                 item.GetComponent<Button>().onClick.AddListener(() =>
                 {
-                    StartCoroutine(loadTextureFromUrl(producto, mcontroller, producto.id));
+                    StartCoroutine(loadTextureFromUrl(material, mcontroller, material.id));
                 });
 
-                // The thumbnail key is "producto" + id, while the texture at 345 is keyed by id
+                // The thumbnail key is "producto" + id, while the texture above is keyed by id
                 // alone. A material's thumbnail and texture therefore get different cache files
                 // even when their URLs end in the same name.
-                StartCoroutine(loadImageFromUrl(producto.miniatura_url, item.transform.GetChild(0).GetChild(0).GetComponent<Image>(), "producto" + producto.id));
+                StartCoroutine(loadImageFromUrl(material.miniatura_url, item.transform.GetChild(0).GetChild(0).GetComponent<Image>(), "producto" + material.id));
 
             }
 
@@ -614,15 +614,15 @@ public class loader3DLive : MonoBehaviour
         // can never return the new model.
         GameObject oldModel = GameObject.Find(capa);
 
-        MeshRenderer[] sprites = result.GetComponentsInChildren<MeshRenderer>();
+        MeshRenderer[] renderers = result.GetComponentsInChildren<MeshRenderer>();
 
-        foreach (MeshRenderer spriteTemp in sprites)
+        foreach (MeshRenderer meshRenderer in renderers)
         {
-            if (!spriteTemp.name.Contains("aluminio"))
+            if (!meshRenderer.name.Contains("aluminio"))
             {
                 // Reading .material gives each renderer its own instance, so only this model is
                 // changed. Every renderer not named "aluminio" loses its metallic look.
-                spriteTemp.material.SetFloat("_Metallic", 0f);
+                meshRenderer.material.SetFloat("_Metallic", 0f);
             }
         }
 
@@ -697,12 +697,12 @@ public class loader3DLive : MonoBehaviour
                     Debug.Log(N["data"]);
 
 
-                    Elemento3d temp_product_list = JsonUtility.FromJson<Elemento3d>(N["data"].ToString());
+                    Elemento3d modelo = JsonUtility.FromJson<Elemento3d>(N["data"].ToString());
 
                     // The controller is added only when the metadata request succeeds. Until then
                     // the model has no Model3DLiveController for loadMaterialModels to use.
-                    Model3DLiveController scriptCasaHome = parent_realidad.AddComponent<Model3DLiveController>();
-                    scriptCasaHome.modelo = temp_product_list;
+                    Model3DLiveController controlador = parent_realidad.AddComponent<Model3DLiveController>();
+                    controlador.modelo = modelo;
 
 
                 }).Catch(err =>
