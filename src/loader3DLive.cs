@@ -640,17 +640,11 @@ public class loader3DLive : MonoBehaviour
                                                            punto_partida.transform.position.y,
                                                            punto_partida.transform.position.z);
 
-        Vector3 vector = new Vector3(punto_partida.transform.eulerAngles.x,
-                                         punto_partida.transform.eulerAngles.y,
-                                         punto_partida.transform.eulerAngles.z);
-
-        parent_realidad.transform.eulerAngles = vector;
+        parent_realidad.transform.eulerAngles = new Vector3(punto_partida.transform.eulerAngles.x,
+                                                          punto_partida.transform.eulerAngles.y,
+                                                          punto_partida.transform.eulerAngles.z);
 
 
-        float sizex, sizey, sizez;
-        sizex = 1;
-        sizey = 1;
-        sizez = 1;
 
 
 
@@ -660,9 +654,9 @@ public class loader3DLive : MonoBehaviour
         // Scale comes from the fourth ancestor of punto_partida, so that anchor needs at least
         // four parents. For example, an ancestor scale of (0.5, 0.5, 0.5) gives the wrapper (0.5,
         // 0.5, 0.5).
-        parent_realidad.transform.localScale = new Vector3(punto_partida.transform.parent.parent.parent.parent.localScale.x * sizex,
-                                                             punto_partida.transform.parent.parent.parent.parent.localScale.y * sizey,
-                                                             punto_partida.transform.parent.parent.parent.parent.localScale.z * sizez);
+        parent_realidad.transform.localScale = new Vector3(punto_partida.transform.parent.parent.parent.parent.localScale.x,
+                                                             punto_partida.transform.parent.parent.parent.parent.localScale.y,
+                                                             punto_partida.transform.parent.parent.parent.parent.localScale.z);
 
 
 
