@@ -198,10 +198,10 @@ public static class PergolaHibridaRejillaUI
         }
         Text txt = btn.GetComponentInChildren<Text>(true);
         if (null != txt) { txt.text = label; txt.alignment = TextAnchor.MiddleCenter; }
-        Button f = btn.GetComponent<Button>();
+        Button boton = btn.GetComponent<Button>();
         // A fresh ButtonClickedEvent drops the listeners copied from the template before the
         // single action is added.
-        if (null != f) { f.onClick = new Button.ButtonClickedEvent(); f.onClick.AddListener(accion); }
+        if (null != boton) { boton.onClick = new Button.ButtonClickedEvent(); boton.onClick.AddListener(accion); }
         return btn;
     }
 
@@ -323,11 +323,11 @@ public static class PergolaHibridaRejillaUI
         if (_estiloLeido) return;
         _estiloLeido = true;
         GameObject plantilla = GameObject.Find(MODELO_BTN);
-        Text refa = (null != plantilla) ? plantilla.GetComponentInChildren<Text>(true) : null;
-        if (null != refa && null != refa.font)
+        Text textoPlantilla = (null != plantilla) ? plantilla.GetComponentInChildren<Text>(true) : null;
+        if (null != textoPlantilla && null != textoPlantilla.font)
         {
-            _fuente = refa.font;
-            _color = refa.color;
+            _fuente = textoPlantilla.font;
+            _color = textoPlantilla.color;
         }
         if (null == _fuente) _fuente = Resources.GetBuiltinResource<Font>("LegacyRuntime.ttf");
     }
