@@ -172,13 +172,13 @@ public static class SyvitroGalaxyAperturaUI
 
     public static void Sincronizar()
     {
-        var c = SyvitroGalaxyApertura.modoPorDefecto;
+        var modo = SyvitroGalaxyApertura.modoPorDefecto;
         var comps = ComponentesObjetivo();
         // The first component's mode stands for all of them. With none, the stored default is
         // shown.
-        if (comps.Length > 0) c = comps[0].modo;
-        SincronizarPanel("", c);
-        SincronizarPanel(SUFIJO_HIB, c);
+        if (comps.Length > 0) modo = comps[0].modo;
+        SincronizarPanel("", modo);
+        SincronizarPanel(SUFIJO_HIB, modo);
     }
 
     static void SincronizarPanel(string sufijo, SyvitroGalaxyApertura.ModoApertura modo)
