@@ -151,8 +151,6 @@ public class loader3DLive : MonoBehaviour
         // lines below run one frame later whatever the response is.
         yield return null;
 
-        List<string> name_products = new List<string>();
-
         Debug.Log(categoria);
         GameObject.Find("menu_cat_online").transform.localScale = new Vector3(0f, 0f, 0f);
     }
@@ -189,7 +187,7 @@ public class loader3DLive : MonoBehaviour
         foreach (Elemento3d modelo in temp_product_list.items)
         {
 
-            if (!main_product_list.items.Contains(modelo)) //NUEVOS
+            if (!main_product_list.items.Contains(modelo))
             {
                 Debug.Log(modelo.nombre);
                 // Only entries whose asset link contains ".glb" (case-sensitive) get a button.
@@ -246,8 +244,7 @@ public class loader3DLive : MonoBehaviour
             // The 1x1 size is temporary; LoadImage resizes the texture to the image.
             var texture = new Texture2D(1, 1);
             texture.LoadImage(bytes);
-            Sprite mySprite = Sprite.Create(texture, new Rect(0.0f, 0.0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-            return mySprite;
+            return Sprite.Create(texture, new Rect(0.0f, 0.0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         }
         return null;
     }
@@ -367,29 +364,29 @@ public class loader3DLive : MonoBehaviour
             Destroy(obj);
         }
 
-        foreach (Material_Item producto in mcontroller.modelo.materiales)
+        foreach (Material_Item material in mcontroller.modelo.materiales)
         {
             // Contains("") is always true, so the `filter == ""` branch is what shows every
             // material. A non-empty filter such as "madera" keeps only materials whose tag does
             // not contain it.
-            if (!producto.tag.Contains(filter) || filter == "")
+            if (!material.tag.Contains(filter) || filter == "")
             {
 
                 var item = Instantiate(menuMaterialButton, menuMaterialButton.transform.parent);
-                item.name = producto.id;
+                item.name = material.id;
                 item.SetActive(true);
                 item.tag = "borrar";
-                item.GetComponentInChildren<Text>().text = producto.nombre.ToUpper();
-                item.transform.GetChild(1).GetComponent<Text>().text = producto.nombre.ToUpper();
+                item.GetComponentInChildren<Text>().text = material.nombre.ToUpper();
+                item.transform.GetChild(1).GetComponent<Text>().text = material.nombre.ToUpper();
                 item.GetComponent<Button>().onClick.AddListener(() =>
                 {
-                    StartCoroutine(loadTextureFromUrl(producto, mcontroller, producto.id));
+                    StartCoroutine(loadTextureFromUrl(material, mcontroller, material.id));
                 });
 
-                // The thumbnail key is "producto" + id, while the texture at 345 is keyed by id
+                // The thumbnail key is "producto" + id, while the texture above is keyed by id
                 // alone. A material's thumbnail and texture therefore get different cache files
                 // even when their URLs end in the same name.
-                StartCoroutine(loadImageFromUrl(producto.miniatura_url, item.transform.GetChild(0).GetChild(0).GetComponent<Image>(), "producto" + producto.id));
+                StartCoroutine(loadImageFromUrl(material.miniatura_url, item.transform.GetChild(0).GetChild(0).GetComponent<Image>(), "producto" + material.id));
 
             }
 
@@ -609,7 +606,7 @@ public class loader3DLive : MonoBehaviour
         Debug.Log("Finished importing " + result.name);
         GameObject punto_partida = GameObject.Find("punto_partida");
 
-        mainController.cambiarEstado(18);
+        mainController.cambiarEstado(CONTROLS.MOVER_3D);
 
         gameObject.GetComponent<ButonColor>().CambiarColor("MOVER 3D");
         // The previous model is looked up by the layer name here, while the new wrapper still
@@ -617,15 +614,15 @@ public class loader3DLive : MonoBehaviour
         // can never return the new model.
         GameObject oldModel = GameObject.Find(capa);
 
-        MeshRenderer[] sprites = result.GetComponentsInChildren<MeshRenderer>();
+        MeshRenderer[] renderers = result.GetComponentsInChildren<MeshRenderer>();
 
-        foreach (MeshRenderer spriteTemp in sprites)
+        foreach (MeshRenderer meshRenderer in renderers)
         {
-            if (!spriteTemp.name.Contains("aluminio"))
+            if (!meshRenderer.name.Contains("aluminio"))
             {
                 // Reading .material gives each renderer its own instance, so only this model is
                 // changed. Every renderer not named "aluminio" loses its metallic look.
-                spriteTemp.material.SetFloat("_Metallic", 0f);
+                meshRenderer.material.SetFloat("_Metallic", 0f);
             }
         }
 
@@ -643,17 +640,11 @@ public class loader3DLive : MonoBehaviour
                                                            punto_partida.transform.position.y,
                                                            punto_partida.transform.position.z);
 
-        Vector3 vector = new Vector3(punto_partida.transform.eulerAngles.x,
-                                         punto_partida.transform.eulerAngles.y,
-                                         punto_partida.transform.eulerAngles.z);
-
-        parent_realidad.transform.eulerAngles = vector;
+        parent_realidad.transform.eulerAngles = new Vector3(punto_partida.transform.eulerAngles.x,
+                                                          punto_partida.transform.eulerAngles.y,
+                                                          punto_partida.transform.eulerAngles.z);
 
 
-        float sizex, sizey, sizez;
-        sizex = 1;
-        sizey = 1;
-        sizez = 1;
 
 
 
@@ -663,9 +654,9 @@ public class loader3DLive : MonoBehaviour
         // Scale comes from the fourth ancestor of punto_partida, so that anchor needs at least
         // four parents. For example, an ancestor scale of (0.5, 0.5, 0.5) gives the wrapper (0.5,
         // 0.5, 0.5).
-        parent_realidad.transform.localScale = new Vector3(punto_partida.transform.parent.parent.parent.parent.localScale.x * sizex,
-                                                             punto_partida.transform.parent.parent.parent.parent.localScale.y * sizey,
-                                                             punto_partida.transform.parent.parent.parent.parent.localScale.z * sizez);
+        parent_realidad.transform.localScale = new Vector3(punto_partida.transform.parent.parent.parent.parent.localScale.x,
+                                                             punto_partida.transform.parent.parent.parent.parent.localScale.y,
+                                                             punto_partida.transform.parent.parent.parent.parent.localScale.z);
 
 
 
@@ -700,12 +691,12 @@ public class loader3DLive : MonoBehaviour
                     Debug.Log(N["data"]);
 
 
-                    Elemento3d temp_product_list = JsonUtility.FromJson<Elemento3d>(N["data"].ToString());
+                    Elemento3d modelo = JsonUtility.FromJson<Elemento3d>(N["data"].ToString());
 
                     // The controller is added only when the metadata request succeeds. Until then
                     // the model has no Model3DLiveController for loadMaterialModels to use.
-                    Model3DLiveController scriptCasaHome = parent_realidad.AddComponent<Model3DLiveController>();
-                    scriptCasaHome.modelo = temp_product_list;
+                    Model3DLiveController controlador = parent_realidad.AddComponent<Model3DLiveController>();
+                    controlador.modelo = modelo;
 
 
                 }).Catch(err =>
