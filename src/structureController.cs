@@ -26,7 +26,7 @@ public class structureController : MonoBehaviour
       {
         // Scaling this object to zero hides it once the frame is built.
         this.transform.localScale = new Vector3(0, 0, 0);
-        GameObject relojeria = GameObject.Find("punto_partida");
+        GameObject puntoPartida = GameObject.Find("punto_partida");
         GameObject sistemaReferencia = GameObject.Find("sistema_referencia");
 
         accionador = GameObject.Find("Accionador");
@@ -35,8 +35,8 @@ public class structureController : MonoBehaviour
         // is destroyed first.
         Destroy(GameObject.Find(capa));
         GameObject padre = new GameObject(capa);
-        padre.transform.position = relojeria.transform.position;
-        padre.transform.rotation = relojeria.transform.rotation;
+        padre.transform.position = puntoPartida.transform.position;
+        padre.transform.rotation = puntoPartida.transform.rotation;
         // The parent takes the reference marker's scale so the model matches the marker's size in
         // the scene.
         padre.transform.localScale = new Vector3(padre.transform.localScale.x * sistemaReferencia.transform.localScale.x, padre.transform.localScale.y * sistemaReferencia.transform.localScale.y, padre.transform.localScale.z * sistemaReferencia.transform.localScale.z);
@@ -155,7 +155,7 @@ public class structureController : MonoBehaviour
             sistemaReferencia.transform.Translate(new Vector3(0, 0, (-poste1.projection / 1000) / 2 * sistemaReferencia.transform.localScale.x), Space.Self);
             sistemaReferencia.transform.Rotate(new Vector3(0, 90 * dz, 0), Space.Self);
             sistemaReferencia.transform.GetChild(0).transform.localScale = new Vector3(100, 100, 100);
-            ((Transform)(sistemaReferencia.transform.GetChild(1))).transform.localScale = Vector3.one;
+            sistemaReferencia.transform.GetChild(1).transform.localScale = Vector3.one;
             Debug.Log(poste1.height / 1000);
             // The working height is the upright height less 200 mm, in metres; 2500 gives 2.3.
             accionador.GetComponent<UserRotateTouch>().overrideHeight = (poste1.height - 200) / 1000;
@@ -172,18 +172,18 @@ public class structureController : MonoBehaviour
     public void duplicatePortico(bool arriostramiento)
       {
         GameObject modelo = accionador.GetComponent<UserRotateTouch>().modeloObjeto;
-        GameObject liguero = null;
+        GameObject posteOriginal = null;
         // The model can be a frame itself or a root holding one, so the first Structure below it
         // is copied.
         if (modelo.GetComponent<Structure>() != null)
           {
-            liguero = modelo;
+            posteOriginal = modelo;
           }
         else
           {
-            liguero = modelo.GetComponentInChildren<Structure>().gameObject;
+            posteOriginal = modelo.GetComponentInChildren<Structure>().gameObject;
           }
-        GameObject poste = GameObject.Instantiate(liguero, modelo.transform.root);
+        GameObject poste = GameObject.Instantiate(posteOriginal, modelo.transform.root);
         poste.transform.Translate(new Vector3(-1, 0, 0));
         accionador.GetComponent<UserRotateTouch>().modeloObjeto = poste;
         accionador.GetComponent<UserRotateTouch>().controlRotacion = CONTROLS.MOVER_2D;
@@ -191,22 +191,22 @@ public class structureController : MonoBehaviour
         if (arriostramiento) //duplicado de un arriostramiento completo
           {
             GameObject barraA = Instantiate(Resources.Load("Prefab/beam"), modelo.transform.root) as GameObject;
-            barraA.GetComponent<Structure>().setProfile(liguero.GetComponentInChildren<Structure>().profile);
+            barraA.GetComponent<Structure>().setProfile(posteOriginal.GetComponentInChildren<Structure>().profile);
             barraA.GetComponent<Structure>().kind = "arriostra";
             arriostramiento1 = barraA.GetComponent<Structure>();
-            Structure s1 = liguero.GetComponent<Structure>().poste2;
-            Structure s2 = poste.GetComponent<Structure>().poste2;
-            barraA.GetComponent<Structure>().start = s1.n2;
+            Structure poste2Original = posteOriginal.GetComponent<Structure>().poste2;
+            Structure poste2Copia = poste.GetComponent<Structure>().poste2;
+            barraA.GetComponent<Structure>().start = poste2Original.n2;
             // Rear bracing runs from n2 of the original rear upright to n4 of the copy's rear
             // upright.
-            barraA.GetComponent<Structure>().end = s2.n4;
+            barraA.GetComponent<Structure>().end = poste2Copia.n4;
             // A second brace between the front uprights is added only when the copied frame is of
             // type "completo".
-            if (liguero.GetComponent<Structure>().kind == "completo")
+            if (posteOriginal.GetComponent<Structure>().kind == "completo")
               {
                 GameObject barraB = Instantiate(Resources.Load("Prefab/beam"), modelo.transform.root) as GameObject;
-                barraB.GetComponent<Structure>().setProfile(liguero.GetComponentInChildren<Structure>().profile);
-                barraB.GetComponent<Structure>().start = liguero.GetComponent<Structure>().n2;
+                barraB.GetComponent<Structure>().setProfile(posteOriginal.GetComponentInChildren<Structure>().profile);
+                barraB.GetComponent<Structure>().start = posteOriginal.GetComponent<Structure>().n2;
                 barraB.GetComponent<Structure>().end = poste.GetComponent<Structure>().n4;
                 barraB.GetComponent<Structure>().kind = "arriostra";
                 arriostramiento2 = barraB.GetComponent<Structure>();
