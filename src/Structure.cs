@@ -53,13 +53,13 @@ public class Structure : MonoBehaviour
         }
     }
 
-    public void mostrarEstructura(bool poste)
+    public void mostrarEstructura(bool mostrar)
     {
         // Hides by scale, not activation, so it doesn't disturb setProfile. All three parts must
         // be assigned.
-        x100.transform.localScale = poste ? Vector3.one: Vector3.zero;
-        x127.transform.localScale = poste ? Vector3.one : Vector3.zero;
-        x150.transform.localScale = poste ? Vector3.one : Vector3.zero;
+        x100.transform.localScale = mostrar ? Vector3.one: Vector3.zero;
+        x127.transform.localScale = mostrar ? Vector3.one : Vector3.zero;
+        x150.transform.localScale = mostrar ? Vector3.one : Vector3.zero;
 
     }
 
