@@ -375,21 +375,21 @@ public class CreatePath : MonoBehaviour
             {
                 var p = _lr[i];
 
-                double x = (double)p.x;
-                double y = (double)p.z;
+                double x = p.x;
+                double y = p.z;
                 // The reference frame's yaw, in radians.
                 double angulo = SistemaReferencia.transform.eulerAngles.y * Mathf.Deg2Rad;
 
 
-                double centerX = (double)SistemaReferencia.position.x;
-                double centerY = (double)SistemaReferencia.position.z;
+                double centerX = SistemaReferencia.position.x;
+                double centerY = SistemaReferencia.position.z;
 
                 // rotacion
                 double xn = (x - centerX) * System.Math.Cos(angulo) - (y - centerY) * System.Math.Sin(angulo);
                 double yn = (x - centerX) * System.Math.Sin(angulo) + (y - centerY) * System.Math.Cos(angulo);
 
                 // escalado
-                double scale = (double)SistemaReferencia.localScale.x;
+                double scale = SistemaReferencia.localScale.x;
                 scale = 1 / scale;
 
                 xn *= scale;
