@@ -266,13 +266,13 @@ public class CreatePath2 : MonoBehaviour
             var newCenter = GameObject.Find("sistema_referencia").transform.position;
             float currentDepth = 6f;
 
-        PolygonPoint[] b = polygonPoints.ToArray();
-        Polygon poly = new Poly2Tri.Polygon(b);
+        PolygonPoint[] polyPoints = polygonPoints.ToArray();
+        Polygon poly = new Poly2Tri.Polygon(polyPoints);
                 // Poly2Tri needs a simple polygon with no repeated points. Dragging a handle
                 // across an edge or onto another point can make this throw.
                 P2T.Triangulate(poly);
             
-            foreach (var ap in b)
+            foreach (var ap in polyPoints)
             {
             
             if (Singleton<CreatePathManager2>.Instance.State == CreatePathState.MoveXY)
