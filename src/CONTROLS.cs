@@ -1,5 +1,5 @@
 /// <summary>
-/// Modos de control de UserRotateTouch.controlRotacion (18, 48 y 99 los ponen el constructor híbrido y el catálogo con su número).
+/// Modos de control de UserRotateTouch.controlRotacion (48 y 99 los pone el constructor híbrido con su número).
 /// </summary>
 public static class CONTROLS
 {
