@@ -649,8 +649,6 @@ public class loader3DLive : MonoBehaviour
 
 
 
-
-
         // Scale comes from the fourth ancestor of punto_partida, so that anchor needs at least
         // four parents. For example, an ancestor scale of (0.5, 0.5, 0.5) gives the wrapper (0.5,
         // 0.5, 0.5).
